@@ -1,0 +1,157 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using System.IO;
+
+namespace ActiveReports_Viewer.Views
+{
+    public class regUTIL : System.Windows.Forms.Form
+    {
+        private string AR_REGISTRY_KEY = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
+        private string m_dorriria_reports_folder = ActiveReports_Common.DorririaSettings.SharedFolder + @"Common\Reports";
+        private string m_shared_folder = ActiveReports_Common.DorririaSettings.SharedFolder;
+        private string m_reports_folder;
+        private string m_last_path;
+
+        /// <summary>
+        /// Returns null when the value is missing or cannot be read, because calling ToString on a
+        /// missing value throws and the catch swallows it. CreateSubKey makes the key if absent.
+        /// </summary>
+        private string GetRegStr(string vkey)
+        {
+            string key = AR_REGISTRY_KEY;
+            RegistryKey rk;
+            rk = Registry.CurrentUser.CreateSubKey(key);
+            string value = null;
+            try
+            {
+                // Look for a string value for the key.
+                value = rk.GetValue(vkey).ToString();
+            }
+            catch (Exception)
+            {
+                ;
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+            }
+            return value;
+        }
+
+        private string GetDorririaReportsFolder()
+        {
+            // The field is set from SharedFolder at construction, so the registry "Folder" value
+            // is read only if that expression gave null.
+            string folder = m_dorriria_reports_folder;
+            if (folder == null)
+                folder = GetRegStr("Folder");
+            // Cache this now.
+            m_dorriria_reports_folder = folder;
+            return folder;
+        }
+
+        private string GetSharedDirectory()
+        {
+            string folder = m_shared_folder;
+            if (folder == null)
+                folder = GetRegStr("SharedDir");
+            // Cache this now.
+            m_shared_folder = folder;
+            return folder;
+        }
+
+        public string GetReportsDirectory()
+        {
+            string folder = m_reports_folder;
+            if (folder == null)
+            {
+                // Use the Microcam path if set.
+                folder = GetDorririaReportsFolder();
+                if (folder != null)
+                {
+                    // Remove any trailing '\';
+                    int i = folder.Length - 1;
+                    // i >= 1 keeps a one-character folder such as "\" from becoming empty. Only
+                    // one trailing backslash is removed, so "C:\Reports\\" becomes "C:\Reports\".
+                    if (i >= 1)
+                        if (folder[i] == '\\')
+                            folder = folder.Remove(i);
+                }
+                else
+                {
+                    // Look at SharedDir.
+                    folder = GetSharedDirectory();
+                    if (folder != null)
+                    {
+                        // Remove any trailing '\';
+                        int i = folder.Length - 1;
+                        if (i >= 1)
+                            if (folder[i] == '\\')
+                                folder = folder.Remove(i);
+                    }
+                    // The sub-folder is appended only on the SharedDir branch. A path taken from
+                    // GetDorririaReportsFolder is used as it stands.
+                    if (folder != null)
+                        // Get reports sub-folder.
+                        folder = folder + @"\COMMON\REPORTS";
+                }
+            }
+            // This fallback is reached only when both the reports folder and the shared folder are
+            // null. For example, an EXE in C:\App gives C:\App\COMMON\REPORTS.
+            if (folder == null)
+            {
+                // Use the folder where this EXE resides.
+                folder = Path.GetDirectoryName(Application.ExecutablePath);
+                if (folder != null)
+                    folder = folder + @"\COMMON\REPORTS";
+            }
+            // Cache this now.
+            m_reports_folder = folder;
+            return folder;
+        }
+
+        public string GetLastPath()
+        {
+            // We only want to read LastPath from registry once this session.
+            string value = m_last_path;
+            // An empty string counts as a set value. Only a missing or unreadable value falls
+            // through to the reports directory.
+            if (value == null)
+                value = GetRegStr("LastPath");
+            if (value == null)
+                value = GetReportsDirectory();
+            // Cache this now.
+            m_last_path = value;
+            return value;
+        }
+
+        /// <summary>
+        /// Returns false if the write throws. The cached m_last_path is left unchanged, so
+        /// GetLastPath keeps returning the value it cached earlier.
+        /// </summary>
+        public bool SetLastPath(string value)
+        {
+            string key = AR_REGISTRY_KEY;
+            RegistryKey rk;
+            rk = Registry.CurrentUser.CreateSubKey(key);
+            string st = value;
+            bool Result = true;
+            try
+            {
+                rk.SetValue("LastPath", st);
+            }
+            catch (Exception)
+            {
+                Result = false;
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+            }
+            return Result;
+        }
+    }
+}
