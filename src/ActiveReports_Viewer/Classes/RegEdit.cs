@@ -6,34 +6,34 @@ namespace ActiveReports_Viewer.Classes
 {
 	public class RegDATA
 	{
-		public RegRunDATA rr = new RegRunDATA();
-		public RunDlgDATA rd = new RunDlgDATA();
+		public RegistryRunData rr = new RegistryRunData();
+		public RunDialogData rd = new RunDialogData();
 		public MarginDATA SHT_Margins=new MarginDATA();
 		public MarginDATA PRT_Margins=new MarginDATA();
 		public MarginDATA SST_Margins=new MarginDATA();
 		public MarginDATA USE_Margins=new MarginDATA();
 
 	}
-	public class RegRunDATA
+	public class RegistryRunData
 	{
-		public ArrayList x = new ArrayList();
-		public ArrayList r = new ArrayList();
-		public ArrayList t = new ArrayList();
+		public ArrayList X = new ArrayList();
+		public ArrayList R = new ArrayList();
+		public ArrayList T = new ArrayList();
 	}
-	public class RunDlgDATA
+	public class RunDialogData
 	{
-		public bool XML_Active;
-		public bool RPX_Active;
-		public bool SHT_Active;
-		public bool PRT_Active;
-		public bool SST_Active;
-		public bool USE_Active;		
-		public	string XML_Text="";
-		public string RPX_Text="";
-		public string SHT_Text="";
-		public string PRT_Text="";
-		public string SST_Text="";
-		public string USE_Text="";
+		public bool XMLActive;
+		public bool RPXActive;
+		public bool SHTActive;
+		public bool PRTActive;
+		public bool SSTActive;
+		public bool USEActive;		
+		public	string XMLText="";
+		public string RPXText="";
+		public string SHTText="";
+		public string PRTText="";
+		public string SSTText="";
+		public string USEText="";
 	}
 	public class MarginDATA
 	{

@@ -506,7 +506,7 @@ namespace ActiveReports_Viewer.Classes
         {
             // Recent report lists come from the base report key, not from the NESTING or ATP
             // subkey. So both report kinds share the same recent lists, whatever isAtp holds.
-            var key = DorririaFolders.DorririaReportRegistryKey;
+            var key = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
             // CreateSubKey opens the key or creates it if it is missing, so even a read can leave
             // an empty key behind in the current user's hive.
             Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key);
@@ -612,7 +612,7 @@ namespace ActiveReports_Viewer.Classes
         //Registry access
         private string GetRunDialogKey()
         {
-            var key = DorririaFolders.DorririaReportRegistryKey;
+            var key = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
             // The run dialog settings live under a separate subkey for each kind: NESTING by
             // default, ATP when isAtp is set. isAtp is whatever the last InitData, ReadData or
             // WriteData call passed in. Every Get and Set below resolves its key through this

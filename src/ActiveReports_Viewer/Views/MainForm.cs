@@ -67,6 +67,7 @@ namespace ActiveReports_Viewer.Views
         private string xmlString = string.Empty;
         private string txtString = string.Empty;
         private string folder = string.Empty;
+        private string documentsFolder = string.Empty;
         private string pdfFolder = string.Empty;
         private string rtfFolder = string.Empty;
 
@@ -588,13 +589,13 @@ namespace ActiveReports_Viewer.Views
 
         private void OnDocuments(object sender, EventArgs e)
         {
-            var arg = Utilities.AddPrefixSuffix(((ToolStripMenuItem)sender).Text, registryUtilities.GetReportsDirectory(), ".rdf");
+            var arg = Utilities.AddPrefixSuffix(((ToolStripMenuItem)sender).Text, documentsFolder, ".rdf");
             LoadReport(arg, -1);
         }
 
         private void OnReports(object sender, EventArgs e)
         {
-            var arg = Utilities.AddPrefixSuffix(((ToolStripMenuItem)sender).ToString(), registryUtilities.GetReportsDirectory(), ".rpx");
+            var arg = Utilities.AddPrefixSuffix(rpxList[mnuReports.DropDownItems.IndexOf((ToolStripMenuItem)sender)].ToString(), registryUtilities.GetReportsDirectory(), ".rpx");
             LoadReport(arg, -1);
         }
 
@@ -618,6 +619,7 @@ namespace ActiveReports_Viewer.Views
             var reportsList = new ArrayList();
             
             mnuReports.DropDownItems.Clear();
+            rpxList.Clear();
 
             if (!Directory.Exists(path))
             {
@@ -674,7 +676,8 @@ namespace ActiveReports_Viewer.Views
             var docList = new ArrayList();
             
             mnuDocuments.DropDownItems.Clear();
-            
+            documentsFolder = path;
+
             if (!Directory.Exists(path))
             {
                 return;

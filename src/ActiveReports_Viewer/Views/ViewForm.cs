@@ -3,6 +3,7 @@ using ActiveReports_Viewer.Classes;
 using GrapeCity.ActiveReports.Document;
 using GrapeCity.ActiveReports.Export.Excel.Section;
 using GrapeCity.ActiveReports.Export.Html.Section;
+using GrapeCity.ActiveReports.Export.Image.Tiff.Section;
 using GrapeCity.ActiveReports.Export.Pdf.Section;
 using GrapeCity.ActiveReports.Export.Word.Section;
 using GrapeCity.ActiveReports.Export.Xml.Section;
@@ -381,6 +382,10 @@ namespace ActiveReports_Viewer.Views
                                 // Text output is written as UTF-8.
                                 text.Encoding = Encoding.UTF8;
                                 text.Export(document, fileToSavePath);
+                                break;
+                            case ExportType.Image:
+                                TiffExport tiff = new TiffExport();
+                                tiff.Export(document, fileToSavePath);
                                 break;
                             case ExportType.SectionDocument:
                                 // Saves the viewer's document, which is the same instance as doc,

@@ -625,60 +625,6 @@ namespace ActiveReports_Viewer.Views
     }
     
     /// <summary>
-    /// Falls back to the reports directory itself when the TMP subfolder still does not exist after
-    /// the create attempt.
-    /// </summary>
-    private string GetTmpDirectory()
-    {
-      string value = GetReportsDirectory()+@"\TMP";
-      if (!System.IO.Directory.Exists(value))
-      {
-        System.IO.Directory.CreateDirectory(value);
-      }
-      if (!System.IO.Directory.Exists(value))
-      {
-        value = GetReportsDirectory();
-      }
-      return value;
-    }
-
-    /// <summary>
-    /// Same fallback as GetTmpDirectory, but for the XML subfolder.
-    /// </summary>
-    private string GetXmlDirectory()
-    {
-      string value = GetReportsDirectory() + @"\XML";
-      if (!System.IO.Directory.Exists(value))
-      {
-        System.IO.Directory.CreateDirectory(value);
-      }
-      if (!System.IO.Directory.Exists(value))
-      {
-        value = GetReportsDirectory();
-      }
-      return value;
-    }
-
-    /// <summary>
-    /// Adds the prefix directory only to a bare file name, and the suffix only when there is no
-    /// extension. For example, ("Nesting", D, ".xml") gives D\Nesting.xml, while "C:\a\b.rpx" comes
-    /// back unchanged.
-    /// </summary>
-    private string Add_Prefix_Suffix(string filename, string prefix, string suffix)
-    {
-      string value;
-
-      if (System.IO.Path.GetDirectoryName(filename).Length == 0 && prefix.Length>0)
-        value = prefix + "\\" + filename;
-      else
-        value = filename;
-      
-      if (!System.IO.Path.HasExtension(value))
-        value = value + suffix;
-      return value;
-    }
-    
-    /// <summary>
     /// Sets the defaults for the given mode. read_data relies on these for any value that is
     /// missing from the registry. ATP mode starts with no data file, and nesting mode starts with
     /// the Nesting.xml file in the XML folder. Both modes turn on the sheet template.

@@ -2,12 +2,13 @@ using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using System.IO;
+using System.Linq;
 
-namespace ActiveReports_Viewer.Views
+namespace ActiveReports_Viewer.Classes
 {
-    public class regUTIL : System.Windows.Forms.Form
+    public class RegistryUtilities : System.Windows.Forms.Form
     {
-        private string AR_REGISTRY_KEY = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
+        private static readonly string AR_REGISTRY_KEY = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
         private string m_dorriria_reports_folder = ActiveReports_Common.DorririaSettings.SharedFolder + @"Common\Reports";
         private string m_shared_folder = ActiveReports_Common.DorririaSettings.SharedFolder;
         private string m_reports_folder;
@@ -131,7 +132,7 @@ namespace ActiveReports_Viewer.Views
         /// Returns false if the write throws. The cached m_last_path is left unchanged, so
         /// GetLastPath keeps returning the value it cached earlier.
         /// </summary>
-        public bool SetLastPath(string value)
+        public static bool SetLastPath(string value)
         {
             string key = AR_REGISTRY_KEY;
             RegistryKey rk;
@@ -152,6 +153,100 @@ namespace ActiveReports_Viewer.Views
                     rk.Close();
             }
             return Result;
+        }
+
+        public string GetXmlDirectory()
+        {
+            return GetSubDirectory(@"\XML");
+        }
+
+        public string GetTmpDirectory()
+        {
+            return GetSubDirectory(@"\TMP");
+        }
+
+        public string GetNstDirectory()
+        {
+            return GetSubDirectory(@"\NST");
+        }
+
+        public string GetNplDirectory()
+        {
+            return GetSubDirectory(@"\NPL");
+        }
+
+        public string GetSstDirectory()
+        {
+            return GetSubDirectory(@"\SST");
+        }
+
+        public string GetMscDirectory()
+        {
+            return GetSubDirectory(@"\MSC");
+        }
+
+        /// <summary>
+        /// Falls back to the reports directory itself when the subfolder still does not exist after
+        /// the create attempt.
+        /// </summary>
+        private string GetSubDirectory(string name)
+        {
+            string value = GetReportsDirectory() + name;
+            if (!Directory.Exists(value))
+            {
+                Directory.CreateDirectory(value);
+            }
+            if (!Directory.Exists(value))
+            {
+                value = GetReportsDirectory();
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// A file of that name and extension in the TMP folder.
+        /// </summary>
+        public string TempName(string name, string extension)
+        {
+            return GetTmpDirectory() + "\\" + name + extension;
+        }
+
+        /// <summary>
+        /// The file itself when it exists, else the first file of its name in the folder or below
+        /// it; "" when there is none.
+        /// </summary>
+        public string ReportFileExists(string file, string folder)
+        {
+            if (File.Exists(file))
+                return file;
+            if (!Directory.Exists(folder))
+                return string.Empty;
+            return Directory.GetFiles(folder, Path.GetFileName(file), SearchOption.AllDirectories).FirstOrDefault() ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The full path of the first file of that name anywhere under the reports folder, or null.
+        /// </summary>
+        public string PleaseFindThisFile(string file)
+        {
+            string found = ReportFileExists(Path.GetFileName(file), GetReportsDirectory());
+            return found.Length > 0 ? Path.GetFullPath(found) : null;
+        }
+
+        /// <summary>
+        /// True when a value of that name is stored under the report key's NESTING or ATP subkey.
+        /// </summary>
+        public static bool ValidateRunDialogRegistry(string name)
+        {
+            foreach (string subKey in new[] { @"\NESTING", @"\ATP" })
+            {
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(AR_REGISTRY_KEY + subKey))
+                {
+                    if (rk?.GetValue(name) != null)
+                        return true;
+                }
+            }
+            return false;
         }
     }
 }
