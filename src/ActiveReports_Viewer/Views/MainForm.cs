@@ -251,6 +251,12 @@ namespace ActiveReports_Viewer.Views
                 mdiform.prompt = 2;
             }
 
+            // /x, or an error shown while the reports loaded, has already closed the main form.
+            if (mdiform.IsDisposed)
+            {
+                return;
+            }
+
             //setup the menus
             mdiform.LoadMenus();
 
