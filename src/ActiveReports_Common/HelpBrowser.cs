@@ -71,8 +71,9 @@ namespace ActiveReports_Common
                 // An empty content opens the help folder itself rather than a page under Content.
                 var c = !string.IsNullOrEmpty(content) ? "\\Content\\" + content : string.Empty;
                 // The URI is built from the help folder, not from default.htm, and a malformed
-                // path throws UriFormatException, which is handled as an ArgumentException.
-                var executePath = new Uri("file:///" + HelpFilePath + c);
+                // path throws UriFormatException, which is handled as an ArgumentException. A
+                // rooted Unix path gives up its leading '/' to the "file:///" prefix.
+                var executePath = new Uri("file:///" + HelpFilePath.TrimStart('/') + c);
                 Process.Start(new ProcessStartInfo(DefaultBrowserPath, executePath.AbsoluteUri));
             }
             catch (ArgumentException)
