@@ -11,7 +11,7 @@ trap 'rm -rf "$work"' EXIT
 status=0
 HOME="$work/home" MONO_REGISTRY_PATH="$work/machine" MONO_IOMAP=all \
   xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" \
-  tests/ActiveReports_Viewer.Tests/bin/Debug/net48/ActiveReports_Viewer.Tests.dll -xml "$work/results.xml" "$@" || status=$?
+  tests/ActiveReports_Viewer.Tests/bin/Debug/net48/ActiveReports_Viewer.Tests.dll -noshadow -xml "$work/results.xml" "$@" || status=$?
 python3 - "$work/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as tree
 totals = [a for a in tree.parse(sys.argv[1]).getroot().iter("assembly")]

@@ -1,7 +1,7 @@
 // Stand-in for the reporting library (GrapeCity ActiveReports): the exports, each written from the
 // document's pages. PDF: one page a page, text in Helvetica where it stands, pictures as RGB
 // images. RTF, HTML, text and the Excel sheet (SpreadsheetML): the text in page order, a line for
-// each row of items that share a top. TIFF: the pages drawn with System.Drawing, a frame each.
+// each row of items that share a top. TIFF: the pages drawn with System.Drawing, one under another.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -197,34 +197,28 @@ namespace GrapeCity.ActiveReports.Export.Image.Tiff.Section
     {
         private const float Dpi = 96f;
 
+        /// <summary>
+        /// Writes the pages one under another in a single TIFF image (Mono's System.Drawing
+        /// cannot add frames).
+        /// </summary>
         public void Export(SectionDocument document, string filePath)
         {
-            var codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Tiff.Guid);
-            var frames = document.Pages.Select(Draw).ToList();
-            try
+            var width = (int)(document.Pages.Max(p => p.Width) * Dpi);
+            var height = (int)(document.Pages.Sum(p => p.Height) * Dpi);
+            using (var bitmap = new Bitmap(width, height))
             {
-                var parameters = new EncoderParameters(1);
-                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                frames[0].Save(filePath, codec, parameters);
-                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                foreach (var frame in frames.Skip(1))
-                    frames[0].SaveAdd(frame, parameters);
-                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.Flush);
-                frames[0].SaveAdd(parameters);
-            }
-            finally
-            {
-                frames.ForEach(f => f.Dispose());
-            }
-        }
+                bitmap.SetResolution(Dpi, Dpi);
+                using (var graphics = Graphics.FromImage(bitmap))
+                {
+                    foreach (var page in document.Pages)
+                    {
+                        page.Draw(graphics, Dpi);
+                        graphics.TranslateTransform(0, page.Height * Dpi);
+                    }
+                }
 
-        private static Bitmap Draw(Page page)
-        {
-            var bitmap = new Bitmap((int)(page.Width * Dpi), (int)(page.Height * Dpi));
-            bitmap.SetResolution(Dpi, Dpi);
-            using (var graphics = Graphics.FromImage(bitmap))
-                page.Draw(graphics, Dpi);
-            return bitmap;
+                bitmap.Save(filePath, ImageFormat.Tiff);
+            }
         }
     }
 }

@@ -28,9 +28,19 @@ namespace ActiveReports_Viewer.Tests.Support
 
         public static readonly string Xml = Path.Combine(Reports, "xml");
 
+        /// <summary>
+        /// The browser that the Shlwapi stand-in names: it writes the address it is given here.
+        /// </summary>
+        public static readonly string BrowserLog = Path.Combine(Root, "browser.log");
+
         static Stand()
         {
             Assert.Equal(Root.ToLowerInvariant(), Root);
+            Directory.CreateDirectory(Root);
+            var browser = Path.Combine(Root, "browser.sh");
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" >> \"" + BrowserLog + "\"\n");
+            Process.Start("chmod", "+x \"" + browser + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("BROWSER", browser);
             var setup = Path.Combine(RepoRoot, "stubs", "Dorriria", "bin", "Debug", "net48", "DorririaSetup.exe");
             using (var process = Process.Start(new ProcessStartInfo("mono", Quote(setup, Root)) { UseShellExecute = false }))
             {
@@ -113,13 +123,29 @@ namespace ActiveReports_Viewer.Tests.Support
             using (var process = StartViewer(arguments))
             {
                 var watch = Stopwatch.StartNew();
-                while (!condition() && !process.HasExited && watch.Elapsed.TotalSeconds < 60)
+                while (!Holds(condition) && !process.HasExited && watch.Elapsed.TotalSeconds < 60)
                     System.Threading.Thread.Sleep(200);
                 if (!process.HasExited)
                     process.Kill();
             }
 
-            Assert.True(condition(), "The viewer never did what was awaited: " + string.Join(" ", arguments));
+            Assert.True(Holds(condition), "The viewer never did what was awaited: " + string.Join(" ", arguments));
+        }
+
+        /// <summary>
+        /// Whether the condition holds; a file or registry value that the viewer is still writing
+        /// may not be readable yet.
+        /// </summary>
+        private static bool Holds(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public static T Field<T>(object owner, string name)

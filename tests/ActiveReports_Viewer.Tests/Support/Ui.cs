@@ -104,10 +104,17 @@ namespace ActiveReports_Viewer.Tests.Support
         {
             return form =>
             {
-                var controls = form.Controls.Cast<Control>().ToList();
-                controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
-                controls.OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                FileName(form).Text = path;
+                form.Controls.OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick();
             };
+        }
+
+        /// <summary>
+        /// A file dialog's file name box.
+        /// </summary>
+        public static ComboBox FileName(Form dialog)
+        {
+            return dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList);
         }
 
         public void Dispose()
@@ -117,6 +124,8 @@ namespace ActiveReports_Viewer.Tests.Support
 
         private void Answer()
         {
+            // A dialog object shown again brings back its window.
+            seen.RemoveWhere(f => !f.Visible);
             foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && seen.Add(f)).ToList())
             {
                 var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
