@@ -138,7 +138,7 @@ namespace GrapeCity.ActiveReports.Document
         {
             using (var stream = new MemoryStream())
             {
-                new Bitmap(image).Save(stream, ImageFormat.Png);
+                image.Save(stream, ImageFormat.Png);
                 Image = stream.ToArray();
             }
         }

@@ -81,7 +81,9 @@ namespace GrapeCity.ActiveReports
         {
             try
             {
-                var root = XDoc(reader).DocumentElement;
+                var layout = new XmlDocument();
+                layout.Load(reader);
+                var root = layout.DocumentElement;
                 if (root == null || root.Name != "Report")
                     throw new ReportException("The layout has no Report element.");
 
@@ -283,13 +285,6 @@ namespace GrapeCity.ActiveReports
             control.Height = Number(element, "Height", 0.25f);
             control.Visible = element.GetAttribute("Visible") != "false";
             return control;
-        }
-
-        private static XmlDocument XDoc(XmlReader reader)
-        {
-            var document = new XmlDocument();
-            document.Load(reader);
-            return document;
         }
 
         internal static float Number(XmlElement element, string name, float defaultValue)
