@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -150,16 +151,53 @@ namespace ActiveReports_Viewer.Tests
         }
 
         [Fact]
-        public void PromptSortsTheNamedReportsIntoTheirSlotsByType()
+        public void PromptSortsTheNamedReportsIntoTheirSlotsByTypeAndOkRunsTheCheckedOnes()
         {
-            Stand.RunViewerUntil(() => Stand.Value(Nesting, "USE-Source") != null && Stand.Value(Nesting, "USE-Gutter") != null,
-                "/p", "sht_sheet summary.rpx", "prt_parts list.rpx", "sst_setup sheet.rpx", "use_sheet pictures.rpx");
+            Ui.Run(() =>
+            {
+                string[] active = null, checkedBoxes = null;
+                Action<Form> ok = run =>
+                {
+                    active = new[] { "SHT", "PRT", "SST", "USE" }.Select(slot => Stand.Value(Nesting, slot + "-Active")).ToArray();
+                    checkedBoxes = new[] { "sht", "prt", "sst", "use" }.Where(box => Ui.Find<CheckBox>(run, box + "_CHECK").Checked).ToArray();
+                    Ui.Find<Button>(run, "bttnOK").PerformClick();
+                };
+                MainForm mainForm;
+                using (new Dialogs(ok))
+                    mainForm = Prompt("ProcessPrompt", "sht_sheet summary.rpx", "prt_parts list.rpx", "sst_setup sheet.rpx", "use_sheet pictures.rpx", "nesting.xml");
 
-            Assert.EndsWith("/nst/sht_sheet summary.rpx", Normal(Stand.Value(Nesting, "SHT-Source")));
-            Assert.EndsWith("/npl/prt_parts list.rpx", Normal(Stand.Value(Nesting, "PRT-Source")));
-            Assert.EndsWith("/sst/sst_setup sheet.rpx", Normal(Stand.Value(Nesting, "SST-Source")));
-            Assert.EndsWith("/reports/use_sheet pictures.rpx", Normal(Stand.Value(Nesting, "USE-Source")));
-            Assert.Equal(new[] { "1", "1", "1", "1" }, new[] { "SHT", "PRT", "SST", "USE" }.Select(slot => Stand.Value(Nesting, slot + "-Active")));
+                Assert.Equal(new[] { "1", "1", "1", "1" }, active);
+                // A /p run is nesting only: the SST box is left off.
+                Assert.Equal(new[] { "sht", "prt", "use" }, checkedBoxes);
+                Assert.EndsWith("/nst/sht_sheet summary.rpx", Normal(Stand.Value(Nesting, "SHT-Source")));
+                Assert.EndsWith("/npl/prt_parts list.rpx", Normal(Stand.Value(Nesting, "PRT-Source")));
+                Assert.EndsWith("/sst/sst_setup sheet.rpx", Normal(Stand.Value(Nesting, "SST-Source")));
+                Assert.EndsWith("/reports/use_sheet pictures.rpx", Normal(Stand.Value(Nesting, "USE-Source")));
+                var windows = mainForm.MdiChildren.ToDictionary(f => f.Text, Texts);
+                Assert.Equal(new[] { "parts list", "sheet pictures", "sheet summary" }, windows.Keys.OrderBy(k => k));
+                Assert.Contains("Bracket", windows["parts list"]);
+                Assert.Contains("Sheet 2", windows["sheet summary"]);
+            });
+        }
+
+        /// <summary>
+        /// MainForm.Main's work for /p, or for /rr /p, with the files named after it, up to
+        /// showing the main window.
+        /// </summary>
+        private static MainForm Prompt(string process, params string[] files)
+        {
+            var mainForm = Ui.NewMainForm();
+            Stand.SetField(mainForm, "prompt", 1);
+            Stand.SetField(mainForm, "isNesting", true);
+            Stand.SetField(mainForm, "registryRun", process == "ProcessRegistryRunPrompt");
+            foreach (var file in files)
+            {
+                Stand.Field<ArrayList>(mainForm, "argMarginIndexList").Add(-1);
+                Stand.Field<ArrayList>(mainForm, "argList").Add(file);
+            }
+            Assert.True((bool)Stand.Call(mainForm, process, process == "ProcessPrompt" ? new object[] { true } : new object[0]));
+            Stand.SetField(mainForm, "prompt", 2);
+            return Ui.ShowMainForm(mainForm);
         }
 
         [Fact]
@@ -184,6 +222,25 @@ namespace ActiveReports_Viewer.Tests
 
             Assert.Contains("(Sheet 1)", File.ReadAllText(Path.Combine(saved, "First run.pdf")));
             Assert.Contains("(Bracket)", File.ReadAllText(Path.Combine(saved, "Second run.pdf")));
+
+            Stand.SetValues(Nesting, "SHT-Active", "1", "SHT-Source", "sht_sheet summary");
+            Ui.Run(() =>
+            {
+                string folderShown = null;
+                Action<Form> ok = run =>
+                {
+                    folderShown = Ui.Find<TextBox>(run, "xml_EDIT").Text;
+                    Ui.Find<Button>(run, "bttnOK").PerformClick();
+                };
+                MainForm mainForm;
+                using (new Dialogs(ok))
+                    mainForm = Prompt("ProcessRegistryRunPrompt");
+
+                Assert.Equal(Normal(Path.GetDirectoryName(Stand.Xml)), Normal(folderShown));
+                var windows = mainForm.MdiChildren.ToDictionary(f => f.Text, Texts);
+                Assert.Equal(new[] { "sht_sheet summary (First run)", "sht_sheet summary (Second run)" }, windows.Keys.OrderBy(k => k));
+                Assert.Contains("Sheet 1", windows["sht_sheet summary (First run)"]);
+            });
 
             Stand.SetValues(Stand.ReportsKey + @"\ATP", "SHT-Active", "1", "SHT-Source", "prt_parts list", "XML-Active", "1", "XML-Source", "parts.xml");
             Stand.SetValues(Nesting, "SHT-Active", "1", "SHT-Source", "sht_sheet summary", "XML-Active", "1", "XML-Source", "nesting.xml");

@@ -642,7 +642,7 @@ namespace ActiveReports_Viewer.Views
             }
             if (this.comboBoxUse.Items.Count > 0 && RegistryData.Rd.USEText != null && RegistryData.Rd.USEText.Length > 0)
             {
-                string subfilename = Utilities.ReportSubName(Path.GetFileNameWithoutExtension(RegistryData.Rd.USEText));
+                string subfilename = Path.GetFileNameWithoutExtension(RegistryData.Rd.USEText);
                 this.comboBoxUse.SelectedIndex = this.comboBoxUse.FindString(subfilename);
                 if (this.comboBoxUse.SelectedIndex < 0)
                 {
@@ -678,7 +678,7 @@ namespace ActiveReports_Viewer.Views
                         // For a run file such as c:\data\job\part.xml, the directory is
                         // c:\data\job and the folder shown is c:\data, one level above it.
                         str = Path.GetDirectoryName(this.regRunFile);
-                        int indx = str.LastIndexOf('\\');
+                        int indx = str.LastIndexOf(Path.DirectorySeparatorChar);
                         this.regRunFolder = str.Remove(indx);
                         this.textBoxXml.Text = this.regRunFolder;
                         // The XML box is re-enabled only when the first entry is non-blank;

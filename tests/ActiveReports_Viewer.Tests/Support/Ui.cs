@@ -47,9 +47,24 @@ namespace ActiveReports_Viewer.Tests.Support
         /// </summary>
         public static MainForm StartMainForm()
         {
+            return ShowMainForm(NewMainForm());
+        }
+
+        /// <summary>
+        /// The main window as MainForm.Main makes it, before the command line is read.
+        /// </summary>
+        public static MainForm NewMainForm()
+        {
             var registryUtilities = new RegistryUtilities();
             var registryForm = new RegistryContainer(registryUtilities, new RegistryData());
-            var mainForm = new MainForm(new ExceptionDispatchService(new MessageBoxService()), registryForm, registryUtilities);
+            return new MainForm(new ExceptionDispatchService(new MessageBoxService()), registryForm, registryUtilities);
+        }
+
+        /// <summary>
+        /// Shows the main window as MainForm.Main does once the command line has been processed.
+        /// </summary>
+        public static MainForm ShowMainForm(MainForm mainForm)
+        {
             Stand.Call(mainForm, "LoadMenus");
             mainForm.Show();
             Pump();
