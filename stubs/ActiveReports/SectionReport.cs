@@ -164,7 +164,7 @@ namespace GrapeCity.ActiveReports
                 // Mirrored margins put the gutter on the binding side: left on odd pages, right
                 // on even ones.
                 var evenPage = PageSettings.MirrorMargins && document.Pages.Count % 2 == 0;
-                var x = (evenPage ? margins.Right : margins.Left) + PageSettings.Gutter;
+                var x = evenPage ? margins.Right : margins.Left + PageSettings.Gutter;
                 foreach (var item in band.Items)
                     page.Items.Add(item.MovedBy(x, y));
                 y += band.Height;

@@ -13,7 +13,6 @@ namespace GrapeCity.Viewer.Common
     [Flags]
     public enum PrintingSettings
     {
-        None = 0,
         ShowPrintDialog = 1,
         ShowPrintProgressDialog = 2,
         UsePrintingThread = 4,
@@ -25,7 +24,6 @@ namespace GrapeCity.Viewer.Common.Model
 {
     public enum ViewType
     {
-        SinglePage,
         Continuous
     }
 }
