@@ -164,7 +164,7 @@ namespace ActiveReports_Viewer.Tests
                 };
                 MainForm mainForm;
                 using (new Dialogs(ok))
-                    mainForm = Prompt("ProcessPrompt", "sht_sheet summary.rpx", "prt_parts list.rpx", "sst_setup sheet.rpx", "use_sheet pictures.rpx", "nesting.xml");
+                    mainForm = Prompt(false, "sht_sheet summary.rpx", "prt_parts list.rpx", "sst_setup sheet.rpx", "use_sheet pictures.rpx", "nesting.xml");
 
                 Assert.Equal(new[] { "1", "1", "1", "1" }, active);
                 // A /p run is nesting only: the SST box is left off.
@@ -184,18 +184,18 @@ namespace ActiveReports_Viewer.Tests
         /// MainForm.Main's work for /p, or for /rr /p, with the files named after it, up to
         /// showing the main window.
         /// </summary>
-        private static MainForm Prompt(string process, params string[] files)
+        private static MainForm Prompt(bool registryRun, params string[] files)
         {
             var mainForm = Ui.NewMainForm();
             Stand.SetField(mainForm, "prompt", 1);
             Stand.SetField(mainForm, "isNesting", true);
-            Stand.SetField(mainForm, "registryRun", process == "ProcessRegistryRunPrompt");
+            Stand.SetField(mainForm, "registryRun", registryRun);
             foreach (var file in files)
             {
                 Stand.Field<ArrayList>(mainForm, "argMarginIndexList").Add(-1);
                 Stand.Field<ArrayList>(mainForm, "argList").Add(file);
             }
-            Assert.True((bool)Stand.Call(mainForm, process, process == "ProcessPrompt" ? new object[] { true } : new object[0]));
+            Assert.True((bool)(registryRun ? Stand.Call(mainForm, "ProcessRegistryRunPrompt") : Stand.Call(mainForm, "ProcessPrompt", true)));
             Stand.SetField(mainForm, "prompt", 2);
             return Ui.ShowMainForm(mainForm);
         }
@@ -234,7 +234,7 @@ namespace ActiveReports_Viewer.Tests
                 };
                 MainForm mainForm;
                 using (new Dialogs(ok))
-                    mainForm = Prompt("ProcessRegistryRunPrompt");
+                    mainForm = Prompt(true);
 
                 Assert.Equal(Normal(Path.GetDirectoryName(Stand.Xml)), Normal(folderShown));
                 var windows = mainForm.MdiChildren.ToDictionary(f => f.Text, Texts);
