@@ -68,12 +68,12 @@ namespace ActiveReports_Common
                 if (string.IsNullOrEmpty(DefaultBrowserPath) || !File.Exists(viewerHelpPath))
                     return false;
 
-                // An empty content opens the help folder itself rather than a page under Content.
-                var c = !string.IsNullOrEmpty(content) ? "\\Content\\" + content : string.Empty;
-                // The URI is built from the help folder, not from default.htm, and a malformed
-                // path throws UriFormatException, which is handled as an ArgumentException. A
-                // rooted Unix path gives up its leading '/' to the "file:///" prefix.
-                var executePath = new Uri("file:///" + HelpFilePath.TrimStart('/') + c);
+                // The content page, if any, is opened through default.htm as its fragment.
+                var c = !string.IsNullOrEmpty(content) ? "#Content/" + content : string.Empty;
+                // The URI is built from the checked default.htm, and a malformed path throws
+                // UriFormatException, which is handled as an ArgumentException. A rooted Unix path
+                // gives up its leading '/' to the "file:///" prefix.
+                var executePath = new Uri("file:///" + viewerHelpPath.TrimStart('/') + c);
                 Process.Start(new ProcessStartInfo(DefaultBrowserPath, executePath.AbsoluteUri));
             }
             catch (ArgumentException)

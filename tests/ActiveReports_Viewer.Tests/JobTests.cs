@@ -369,7 +369,7 @@ namespace ActiveReports_Viewer.Tests
 
             for (var i = 0; i < 100 && !File.Exists(Stand.BrowserLog); i++)
                 Thread.Sleep(100);
-            Assert.Equal("file://" + Stand.Root + "/install/help/en/Content/Machine/ActiveReports_Viewer.htm", File.ReadAllText(Stand.BrowserLog).Trim());
+            Assert.Equal("file://" + Stand.Root + "/install/help/en/default.htm#Content/Machine/ActiveReports_Viewer.htm", File.ReadAllText(Stand.BrowserLog).Trim());
         }
 
         [Fact]

@@ -157,12 +157,12 @@ namespace ActiveReports_Viewer.Help
                 }
 
                 // Open a URL in a new browser window
-                string path = !string.IsNullOrEmpty(content) ? ("\\Content\\" + content) : string.Empty;
-                // The file existence check uses default.htm, but the URI points at the help folder
-                // itself or at Content\content beneath it. A content name containing characters
-                // invalid in a URI makes the constructor throw UriFormatException, which derives
-                // from ArgumentException and returns false.
-                Uri uri = new Uri("file:///" + HelpFilePath + path);
+                string path = !string.IsNullOrEmpty(content) ? ("#Content/" + content) : string.Empty;
+                // The URI points at the checked default.htm, with the content page, if any, as its
+                // fragment. A content name containing characters invalid in a URI makes the
+                // constructor throw UriFormatException, which derives from ArgumentException and
+                // returns false.
+                Uri uri = new Uri("file:///" + htmlFileName + path);
                 // The URL is passed as an argument to the browser executable rather than opened by
                 // shell association, so the chosen browser is always the resolved default.
                 Process.Start(new ProcessStartInfo(DefaultBrowserPath, uri.AbsoluteUri));
