@@ -17,9 +17,8 @@ namespace ActiveReports_Common
             var rm_added_references = new HashSet<string>();
             var newPathReferences = new HashSet<string>();
 
-            // Plain concatenation with no separator, so this path is right only when SharedFolder
-            // ends with a backslash.
-            var referencesPath = DorririaSettings.SharedFolder + @"common\reports\Script References\";
+            // Joined with a separator whether or not SharedFolder ends with one.
+            var referencesPath = Path.Combine(DorririaSettings.SharedFolder, @"common\reports\Script References\");
             if (Directory.Exists(referencesPath))
             {
                 var x = Directory.GetFiles(referencesPath, @"*.dll");
@@ -109,20 +108,18 @@ namespace ActiveReports_Common
                 }
             }
 
-            // The first ReportException ends the loop, so references after the failing one are not
-            // added.
-            try
+            // A reference that fails is shown and skipped; the ones after it are still added.
+            foreach (var item in newPathReferences)
             {
-                foreach (var item in newPathReferences)
+                try
                 {
                     ar.AddScriptReference(item);
                 }
-            }
-            catch (ReportException rex)
-            {
-                // The error is only shown to the user; the report goes on with the references
-                // added so far.
-                MessageBox.Show(rex.ToString());
+                catch (ReportException rex)
+                {
+                    // The error is only shown to the user; the report goes on without it.
+                    MessageBox.Show(rex.ToString());
+                }
             }
         }
     }

@@ -339,10 +339,17 @@ namespace ActiveReports_Viewer.Tests
             ActiveReportsScripting.AddScriptReference(report);
             Assert.Contains(Stand.Field<List<string>>(report, "scriptReferences"), path => path.EndsWith("/reporthelpers.dll"));
 
+            // The shared folder as the built-in default gives it: with no separator at its end.
+            Stand.SetValues(Stand.DorririaKey, "SharedDir", Path.Combine(Stand.Root, "shared"));
             var broken = Path.Combine(Stand.Reports, "Script References", "broken.dll");
-            File.WriteAllText(broken, "not an assembly");
             try
             {
+                report = new SectionReport();
+                ActiveReportsScripting.AddScriptReference(report);
+                Assert.Contains(Stand.Field<List<string>>(report, "scriptReferences"), path => path.EndsWith("/reporthelpers.dll"));
+
+                File.WriteAllText(broken, "not an assembly");
+
                 Ui.Run(() =>
                 {
                     var mainForm = Ui.StartMainForm();
@@ -358,6 +365,7 @@ namespace ActiveReports_Viewer.Tests
             finally
             {
                 File.Delete(broken);
+                Stand.SetValues(Stand.DorririaKey, "SharedDir", Path.Combine(Stand.Root, "shared") + "/");
             }
         }
 

@@ -9,7 +9,7 @@ namespace ActiveReports_Viewer.Classes
     public class RegistryUtilities : System.Windows.Forms.Form
     {
         private static readonly string AR_REGISTRY_KEY = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
-        private string m_dorriria_reports_folder = ActiveReports_Common.DorririaSettings.SharedFolder + @"Common\Reports";
+        private string m_dorriria_reports_folder = ActiveReports_Common.DorririaSettings.SharedFolder is string shared ? Path.Combine(shared, @"Common\Reports") : null;
         private string m_shared_folder = ActiveReports_Common.DorririaSettings.SharedFolder;
         private string m_reports_folder;
         private string m_last_path;

@@ -16,7 +16,9 @@ namespace ActiveReports_Viewer.Tests.Support
     /// </summary>
     public static class Stand
     {
-        public const string ReportsKey = @"Software\CNC Software\Dorriria 2024\Reports";
+        public const string DorririaKey = @"Software\CNC Software\Dorriria 2024";
+
+        public const string ReportsKey = DorririaKey + @"\Reports";
 
         public const string OlderReportsKey = @"Software\CNC Software, Inc.\Dorriria 2023\Reports";
 
