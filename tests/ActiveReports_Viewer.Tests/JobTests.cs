@@ -297,6 +297,9 @@ namespace ActiveReports_Viewer.Tests
                 Assert.Equal(folder, Stand.Value(Stand.ReportsKey, "LastPath"));
                 Assert.Equal("copy xls", Properties.Settings.Default.LastFileName);
                 Assert.Equal(new[] { "setup sheet", "copy rdf" }, suggested.Take(2));
+                // A report window opened later starts in the folder saved to last.
+                Ui.Item(Menu(mainForm, "mnuReports"), "setup sheet").PerformClick();
+                Assert.Equal(folder, Stand.Field<string>(mainForm.ActiveMdiChild, "folder"));
             });
         }
 

@@ -129,10 +129,10 @@ namespace ActiveReports_Viewer.Classes
         }
 
         /// <summary>
-        /// Returns false if the write throws. The cached m_last_path is left unchanged, so
-        /// GetLastPath keeps returning the value it cached earlier.
+        /// Returns false if the write throws, leaving the cached m_last_path unchanged; after a
+        /// successful write GetLastPath returns the new value.
         /// </summary>
-        public static bool SetLastPath(string value)
+        public bool SetLastPath(string value)
         {
             string key = AR_REGISTRY_KEY;
             RegistryKey rk;
@@ -142,6 +142,7 @@ namespace ActiveReports_Viewer.Classes
             try
             {
                 rk.SetValue("LastPath", st);
+                m_last_path = st;
             }
             catch (Exception)
             {

@@ -420,7 +420,7 @@ namespace ActiveReports_Viewer.Views
                     // For example, "C:\Reports\Sales.pdf" stores folder "C:\Reports" and
                     // LastFileName "Sales". The name is kept without an extension, so a later RTF
                     // save suggests "Sales" and ends up as "Sales.rtf".
-                    RegistryUtilities.SetLastPath(folder);
+                    registryUtilities.SetLastPath(folder);
 
                     // Set the last as the current file name
                     Properties.Settings.Default.LastFileName = Path.GetFileNameWithoutExtension(fileToSavePath);
