@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ActiveReports_Common;
 using ActiveReports_Viewer.Classes;
 using ActiveReports_Viewer.Tests.Support;
@@ -72,22 +74,32 @@ namespace ActiveReports_Viewer.Tests
         [Fact]
         public void RunDialogSettingsGoToTheKindsSubkeyWithFlagsAndMarginsAsText()
         {
-            var container = new RegistryContainer(new RegistryUtilities(), new RegistryData());
-            container.InitData(true);
-            container.RegistryData.Rd.PRTActive = true;
-            container.RegistryData.SHTMargins.Left = 0.25f;
-            container.WriteData(true);
+            // Margins are kept in one form whatever the culture: here one with a decimal comma.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var container = new RegistryContainer(new RegistryUtilities(), new RegistryData());
+                container.InitData(true);
+                container.RegistryData.Rd.PRTActive = true;
+                container.RegistryData.SHTMargins.Left = 0.25f;
+                container.WriteData(true);
 
-            Assert.Equal(new[] { "1", "0", "0.25", "0" }, new[] { "SHT-Active", "SST-Active", "SHT-Left", "SHT-Gutter" }.Select(name => Stand.Value(Atp, name)));
-            Assert.Equal("1", Stand.Value(Atp, "PRT-Active"));
-            Assert.Null(Stand.Value(Nesting, "SHT-Active"));
+                Assert.Equal(new[] { "1", "0", "0.25", "0" }, new[] { "SHT-Active", "SST-Active", "SHT-Left", "SHT-Gutter" }.Select(name => Stand.Value(Atp, name)));
+                Assert.Equal("1", Stand.Value(Atp, "PRT-Active"));
+                Assert.Null(Stand.Value(Nesting, "SHT-Active"));
 
-            Stand.SetValues(Nesting, "SHT-Active", "true", "SHT-Top", "0.5");
-            var nesting = new RegistryContainer(new RegistryUtilities(), new RegistryData());
-            nesting.ReadData(false);
-            Assert.False(nesting.RegistryData.Rd.SHTActive);
-            Assert.Equal(0.5f, nesting.RegistryData.SHTMargins.Top);
-            Assert.Equal(1f, nesting.RegistryData.SHTMargins.Left);
+                Stand.SetValues(Nesting, "SHT-Active", "true", "SHT-Top", "0.5");
+                var nesting = new RegistryContainer(new RegistryUtilities(), new RegistryData());
+                nesting.ReadData(false);
+                Assert.False(nesting.RegistryData.Rd.SHTActive);
+                Assert.Equal(0.5f, nesting.RegistryData.SHTMargins.Top);
+                Assert.Equal(1f, nesting.RegistryData.SHTMargins.Left);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

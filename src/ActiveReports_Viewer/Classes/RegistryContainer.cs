@@ -665,11 +665,10 @@ namespace ActiveReports_Viewer.Classes
                 rkey?.Close();
             }
             
-            // float.Parse uses the current culture and throws on text that is not a number.
-            // SetRunDialogF writes with value.ToString() in the current culture, so values
-            // round-trip as long as the culture stays the same.
+            // float.Parse throws on text that is not a number. Margins are read and written in the
+            // invariant culture, so they round-trip whatever the user's culture.
             if (ss != null)
-                return float.Parse(ss);
+                return float.Parse(ss, System.Globalization.CultureInfo.InvariantCulture);
             
             // 1.0 is the fallback when the value is missing or unreadable. It matches the default
             // for the side margins, but not the 0.0 default InitData gives the gutter.
@@ -727,9 +726,8 @@ namespace ActiveReports_Viewer.Classes
         {
             string mKey = GetRunDialogKey();
             Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);
-            // A margin is stored as text in the current culture, for example 1.5f becomes "1.5" or
-            // "1,5" depending on the culture.
-            string ss = value.ToString();
+            // A margin is stored as text in the invariant culture, for example 1.5f becomes "1.5".
+            string ss = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             bool ok = true;
             try
             {
