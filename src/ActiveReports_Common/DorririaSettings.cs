@@ -174,13 +174,16 @@ namespace ActiveReports_Common
         {
             // Both hives share one subkey, so a key missing from either one makes every property
             // built on it throw instead of falling back to its default.
-            var baseDorririaKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default).OpenSubKey(subKey);
-            if (baseDorririaKey == null)
-                throw new InvalidOperationException($@"{subKey} is missing.");
+            using (var baseKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default))
+            using (var baseDorririaKey = baseKey.OpenSubKey(subKey))
+            {
+                if (baseDorririaKey == null)
+                    throw new InvalidOperationException($@"{subKey} is missing.");
 
-            // The cast needs the stored value to have the type of the default; a string default on
-            // a DWORD value would throw InvalidCastException.
-            return (T)baseDorririaKey.GetValue(valueName, defaultValue);
+                // The cast needs the stored value to have the type of the default; a string default
+                // on a DWORD value would throw InvalidCastException.
+                return (T)baseDorririaKey.GetValue(valueName, defaultValue);
+            }
         }
     }
 }

@@ -149,7 +149,7 @@ namespace ActiveReports_Viewer.Views
                 {
                     mdiform.isExit = true;
                 }   // various true/false flags
-                else if (param[0] != '/')
+                else if (param.Length > 0 && param[0] != '/')
                 {
                     // an option not starting with /, so add it to the list
                     stringList.Add(param);
@@ -1876,10 +1876,9 @@ namespace ActiveReports_Viewer.Views
                         // Reassigning prefix changes the search folder for any later SubReport
                         // controls in this same section as well.
                         prefix = Path.GetDirectoryName(rpxPath);
-                        var reader = XmlReader.Create(rpxPath);
                         var subSectionReport = new SectionReport();
-                        subSectionReport.LoadLayout(reader);
-                        reader.Close();
+                        using (var reader = XmlReader.Create(rpxPath))
+                            subSectionReport.LoadLayout(reader);
 
                         ActiveReportsScripting.AddScriptReference(subSectionReport);
 
@@ -1966,9 +1965,8 @@ namespace ActiveReports_Viewer.Views
                         {
                             //load the rpx layout
                             var section = new SectionReport();
-                            var reader = XmlReader.Create(reportName);
-                            section.LoadLayout(reader);
-                            reader.Close();
+                            using (var reader = XmlReader.Create(reportName))
+                                section.LoadLayout(reader);
 
                             ActiveReportsScripting.AddScriptReference(section);
 
