@@ -36,19 +36,19 @@ namespace ActiveReports_Common
         /// <summary>
         /// 1 for SHT_, 2 for PRT_, -3 for SST_ and -2 for USE_ names; -1 for a name with no tag.
         /// </summary>
-        public static int ReportType1(string name)
+        public static int ReportTypeOfName(string name)
         {
             var tag = TypeTags.FirstOrDefault(t => name.StartsWith(t.Tag, true, CultureInfo.InvariantCulture));
             return tag.Tag == null ? -1 : tag.Type;
         }
 
         /// <summary>
-        /// ReportType1 of the file's name; a name with no tag takes its folder's type: 11 in NST,
-        /// 22 in NPL, 33 in SST, else -1.
+        /// ReportTypeOfName of the file's name; a name with no tag takes its folder's type: 11 in
+        /// NST, 22 in NPL, 33 in SST, else -1.
         /// </summary>
-        public static int ReportType2(string path)
+        public static int ReportTypeOfPath(string path)
         {
-            var type = ReportType1(Path.GetFileNameWithoutExtension(path));
+            var type = ReportTypeOfName(Path.GetFileNameWithoutExtension(path));
             if (type != -1)
                 return type;
 
@@ -70,7 +70,7 @@ namespace ActiveReports_Common
         /// </summary>
         public static string ReportSubName(string name)
         {
-            return ReportType1(name) == -1 ? name : name.Substring(4);
+            return ReportTypeOfName(name) == -1 ? name : name.Substring(4);
         }
 
         /// <summary>

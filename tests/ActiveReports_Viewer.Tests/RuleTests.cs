@@ -36,8 +36,8 @@ namespace ActiveReports_Viewer.Tests
         [Fact]
         public void AReportsTypeComesFromItsTagInAnyCaseElseFromItsFolder()
         {
-            Assert.Equal(new[] { 1, 2, -3, -2, -1, -1 }, new[] { "SHT_a", "prt_a", "Sst_a", "use_a", "plain", "SHTa" }.Select(Utilities.ReportType1));
-            Assert.Equal(new[] { 2, 11, 22, 33, -1 }, new[] { "/r/nst/PRT_a.rpx", "/r/NST/a.rpx", @"/r\npl\a.rpx", "/r/sst/a.rpx", "/r/msc/a.rpx" }.Select(Utilities.ReportType2));
+            Assert.Equal(new[] { 1, 2, -3, -2, -1, -1 }, new[] { "SHT_a", "prt_a", "Sst_a", "use_a", "plain", "SHTa" }.Select(Utilities.ReportTypeOfName));
+            Assert.Equal(new[] { 2, 11, 22, 33, -1 }, new[] { "/r/nst/PRT_a.rpx", "/r/NST/a.rpx", @"/r\npl\a.rpx", "/r/sst/a.rpx", "/r/msc/a.rpx" }.Select(Utilities.ReportTypeOfPath));
             Assert.Equal(new[] { "parts", "parts", "shtparts" }, new[] { "SHT_parts", "parts", "shtparts" }.Select(Utilities.ReportSubName));
         }
 

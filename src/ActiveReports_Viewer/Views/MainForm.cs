@@ -1078,10 +1078,10 @@ namespace ActiveReports_Viewer.Views
         }
 
         /// <summary>
-        /// Handles /p or /x without /rr. Report names on the command line are sorted by ReportType2
-        /// into the dialog's SHT, PRT, SST or USE slot and an XML name fills the XML slot; the
-        /// choices are saved and then run through ShowRunDialog. disp is false for /x alone, which
-        /// runs without showing the dialog and also disables File, Run.
+        /// Handles /p or /x without /rr. Report names on the command line are sorted by
+        /// ReportTypeOfPath into the dialog's SHT, PRT, SST or USE slot and an XML name fills the XML
+        /// slot; the choices are saved and then run through ShowRunDialog. disp is false for /x
+        /// alone, which runs without showing the dialog and also disables File, Run.
         /// </summary>
         private bool ProcessPrompt(bool disp)
         {
@@ -1113,7 +1113,7 @@ namespace ActiveReports_Viewer.Views
                         continue;
                     }
 
-                    var reportType = Utilities.ReportType2(s);
+                    var reportType = Utilities.ReportTypeOfPath(s);
 
                     if (reportType == 1 || reportType == 11)
                     {

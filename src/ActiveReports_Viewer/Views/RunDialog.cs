@@ -121,7 +121,7 @@ namespace ActiveReports_Viewer.Views
                     fileName = Path.GetFileNameWithoutExtension(fileSpec);
                     if (fileName.Length > 0)
                     {
-                        int type = Utilities.ReportType1(fileName);
+                        int type = Utilities.ReportTypeOfName(fileName);
                         // Type -1 files pass every filter, so they appear in the SHT, PRT, SST and
                         // user lists alike.
                         if (type == 1 || type == -1)
@@ -172,7 +172,7 @@ namespace ActiveReports_Viewer.Views
                     fileName = Path.GetFileNameWithoutExtension(fileSpec);
                     if (fileName.Length > 0)
                     {
-                        int type = Utilities.ReportType1(fileName);
+                        int type = Utilities.ReportTypeOfName(fileName);
                         if (type == 2 || type == -1)
                         {
                             string subfilename = Utilities.ReportSubName(fileName);
@@ -208,7 +208,7 @@ namespace ActiveReports_Viewer.Views
                     fileName = Path.GetFileNameWithoutExtension(fileSpec);
                     if (fileName.Length > 0)
                     {
-                        int type = Utilities.ReportType1(fileName);
+                        int type = Utilities.ReportTypeOfName(fileName);
                         if (type == -3 || type == -1)
                         {
                             string subfilename = Utilities.ReportSubName(fileName);
@@ -244,7 +244,7 @@ namespace ActiveReports_Viewer.Views
                     fileName = Path.GetFileNameWithoutExtension(fileSpec);
                     if (fileName.Length > 0)
                     {
-                        int type = Utilities.ReportType1(fileName);
+                        int type = Utilities.ReportTypeOfName(fileName);
                         // Any negative type is listed here. Unlike the other lists, entries show
                         // the whole file name rather than ReportSubName.
                         if (type < 0)
