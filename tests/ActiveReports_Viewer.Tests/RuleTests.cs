@@ -57,8 +57,8 @@ namespace ActiveReports_Viewer.Tests
             Assert.Equal(beside, registryUtilities.ReportFileExists(beside, "/nowhere"));
             Assert.EndsWith("/sst/-setup parts.rpx", registryUtilities.ReportFileExists("/nowhere/-setup parts.rpx", Stand.Reports).ToLowerInvariant());
             Assert.Equal(string.Empty, registryUtilities.ReportFileExists("/nowhere/absent.rpx", Stand.Reports));
-            Assert.Equal(Path.Combine(Stand.Reports, "images", "sheet1.png"), registryUtilities.PleaseFindThisFile("sheet1.png").ToLowerInvariant());
-            Assert.Null(registryUtilities.PleaseFindThisFile("absent.png"));
+            Assert.Equal(Path.Combine(Stand.Reports, "images", "sheet1.png"), registryUtilities.FindInReportsFolder("sheet1.png").ToLowerInvariant());
+            Assert.Null(registryUtilities.FindInReportsFolder("absent.png"));
         }
 
         [Fact]

@@ -20,9 +20,7 @@ namespace ActiveReports_Viewer.Classes
         /// </summary>
         private string GetRegStr(string vkey)
         {
-            string key = AR_REGISTRY_KEY;
-            RegistryKey rk;
-            rk = Registry.CurrentUser.CreateSubKey(key);
+            RegistryKey rk = Registry.CurrentUser.CreateSubKey(AR_REGISTRY_KEY);
             string value = null;
             try
             {
@@ -134,26 +132,23 @@ namespace ActiveReports_Viewer.Classes
         /// </summary>
         public bool SetLastPath(string value)
         {
-            string key = AR_REGISTRY_KEY;
-            RegistryKey rk;
-            rk = Registry.CurrentUser.CreateSubKey(key);
-            string st = value;
-            bool Result = true;
+            RegistryKey rk = Registry.CurrentUser.CreateSubKey(AR_REGISTRY_KEY);
+            bool ok = true;
             try
             {
-                rk.SetValue("LastPath", st);
-                m_last_path = st;
+                rk.SetValue("LastPath", value);
+                m_last_path = value;
             }
             catch (Exception)
             {
-                Result = false;
+                ok = false;
             }
             finally
             {
                 if (rk != null)
                     rk.Close();
             }
-            return Result;
+            return ok;
         }
 
         public string GetXmlDirectory()
@@ -228,7 +223,7 @@ namespace ActiveReports_Viewer.Classes
         /// <summary>
         /// The full path of the first file of that name anywhere under the reports folder, or null.
         /// </summary>
-        public string PleaseFindThisFile(string file)
+        public string FindInReportsFolder(string file)
         {
             string found = ReportFileExists(Path.GetFileName(file), GetReportsDirectory());
             return found.Length > 0 ? Path.GetFullPath(found) : null;

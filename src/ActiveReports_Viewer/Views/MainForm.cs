@@ -1550,7 +1550,7 @@ namespace ActiveReports_Viewer.Views
 
                         if (!File.Exists(text))
                         {
-                            string s = registryUtilities.PleaseFindThisFile(text);
+                            string s = registryUtilities.FindInReportsFolder(text);
 
                             if (s != null)
                             {
@@ -1729,13 +1729,13 @@ namespace ActiveReports_Viewer.Views
                 //get the file and see if it is there
                 var saveFile = dataSource.FileURL;         //save a copy for error message
 
-                // Lookup order is the path as given, then PleaseFindThisFile, then the bare name
+                // Lookup order is the path as given, then FindInReportsFolder, then the bare name
                 // in the XML folder, then the remembered override, and last an open dialog.
                 var cur = Utilities.AddPrefixSuffix(dataSource.FileURL, registryUtilities.GetXmlDirectory(), ".xml");
 
                 if (!File.Exists(cur))
                 {
-                    var test = registryUtilities.PleaseFindThisFile(cur);
+                    var test = registryUtilities.FindInReportsFolder(cur);
 
                     if (test != null)
                     {
@@ -1750,7 +1750,7 @@ namespace ActiveReports_Viewer.Views
                     
                     if (!File.Exists(localXmlFile))
                     {
-                        string s = registryUtilities.PleaseFindThisFile(localXmlFile);
+                        string s = registryUtilities.FindInReportsFolder(localXmlFile);
 
                         if (s != null)
                         {
