@@ -29,7 +29,7 @@ namespace ActiveReports_Viewer.Views
         #region Private Variables
 
         private readonly IExceptionDispatchService exceptionDispatchService;
-        private readonly RegistryContainer registryForm;
+        private readonly RegistryContainer registryContainer;
         private readonly RegistryUtilities registryUtilities;
 
         private readonly ArrayList argMarginIndexList;
@@ -75,10 +75,10 @@ namespace ActiveReports_Viewer.Views
 
         #region Initialization
 
-        public MainForm(IExceptionDispatchService exceptionDispatchService, RegistryContainer registryForm, RegistryUtilities registryUtilities)
+        public MainForm(IExceptionDispatchService exceptionDispatchService, RegistryContainer registryContainer, RegistryUtilities registryUtilities)
         {
             this.exceptionDispatchService = exceptionDispatchService;
-            this.registryForm = registryForm;
+            this.registryContainer = registryContainer;
             this.registryUtilities = registryUtilities;
 
             argMarginIndexList = new ArrayList();
@@ -111,9 +111,9 @@ namespace ActiveReports_Viewer.Views
 
             var registryUtilities = new RegistryUtilities();
             var registryData = new RegistryData();
-            var registryForm = new RegistryContainer(registryUtilities, registryData);
+            var registryContainer = new RegistryContainer(registryUtilities, registryData);
 
-            var mdiform = new MainForm(exceptionDispatchService, registryForm, registryUtilities);
+            var mdiform = new MainForm(exceptionDispatchService, registryContainer, registryUtilities);
 
             string StringValue;
 
@@ -727,17 +727,17 @@ namespace ActiveReports_Viewer.Views
             argMarginIndexList.Clear();
 
             var tempData = new RegistryData();
-            var tempForm = new RegistryContainer(registryUtilities, tempData);
+            var tempContainer = new RegistryContainer(registryUtilities, tempData);
 
-            tempForm.ReadData(isAtp);
+            tempContainer.ReadData(isAtp);
             // With no saved XML entries only /atp continues, after resetting and saving fresh
             // data; otherwise nothing can run.
-            if (tempForm.RegistryData.Rr.X.Count <= 0)
+            if (tempContainer.RegistryData.Rr.X.Count <= 0)
             {
                 if (isAtp)
                 {
-                    registryForm.InitData(isAtp);
-                    registryForm.WriteData(isAtp);
+                    registryContainer.InitData(isAtp);
+                    registryContainer.WriteData(isAtp);
                 }
                 else
                 {
@@ -745,27 +745,27 @@ namespace ActiveReports_Viewer.Views
                 }
             }
             
-            tempForm.FillTxt();
-            registryForm.ReadData(isAtp);
-            var runDialog = new RunDialog(registryUtilities, registryForm.RegistryData, isAtp, registryRun, true);
+            tempContainer.FillTxt();
+            registryContainer.ReadData(isAtp);
+            var runDialog = new RunDialog(registryUtilities, registryContainer.RegistryData, isAtp, registryRun, true);
             
             if (runDialog.ShowDialog(this) != DialogResult.OK)
             {
                 return false; //error: there's no reason to display the main form
             }
             
-            registryForm.RegistryData = runDialog.RegistryData;
-            registryForm.ClearRr();
+            registryContainer.RegistryData = runDialog.RegistryData;
+            registryContainer.ClearRr();
 
             //check to see if the rpx files exist and clear the check boxes if not; make sure Sst is not set for nesting
-            if (registryForm.RegistryData.Rd.SHTText == null)
-                registryForm.RegistryData.Rd.SHTActive = false;
+            if (registryContainer.RegistryData.Rd.SHTText == null)
+                registryContainer.RegistryData.Rd.SHTActive = false;
 
             string f;
             
-            if (registryForm.RegistryData.Rd.SHTActive)
+            if (registryContainer.RegistryData.Rd.SHTActive)
             {                
-                f = registryForm.RegistryData.Rd.SHTText.Trim();
+                f = registryContainer.RegistryData.Rd.SHTText.Trim();
                 if (f.Length > 0)
                 {
                     var z = f;
@@ -773,23 +773,23 @@ namespace ActiveReports_Viewer.Views
                     
                     if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryForm.RegistryData.Rd.SHTText = z;
+                        registryContainer.RegistryData.Rd.SHTText = z;
                     }
                     else
                     {
                         f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
-                        registryForm.RegistryData.Rd.SHTActive = false;
+                        registryContainer.RegistryData.Rd.SHTActive = false;
                         ShowFileNotFoundMessage(f);
                     }
                 }
             }
 
-            if (registryForm.RegistryData.Rd.PRTText == null)
-                registryForm.RegistryData.Rd.PRTActive = false;
+            if (registryContainer.RegistryData.Rd.PRTText == null)
+                registryContainer.RegistryData.Rd.PRTActive = false;
 
-            if (registryForm.RegistryData.Rd.PRTActive)
+            if (registryContainer.RegistryData.Rd.PRTActive)
             {                
-                f = registryForm.RegistryData.Rd.PRTText.Trim();
+                f = registryContainer.RegistryData.Rd.PRTText.Trim();
                 if (f.Length > 0)
                 {
                     var z = f;
@@ -797,12 +797,12 @@ namespace ActiveReports_Viewer.Views
                     
                     if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryForm.RegistryData.Rd.PRTText = z;
+                        registryContainer.RegistryData.Rd.PRTText = z;
                     }
                     else
                     {
                         f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
-                        registryForm.RegistryData.Rd.PRTActive = false;
+                        registryContainer.RegistryData.Rd.PRTActive = false;
                         ShowFileNotFoundMessage(f);
                     }
                 }
@@ -810,16 +810,16 @@ namespace ActiveReports_Viewer.Views
             
             // SST is always switched off here, so saved runs only use the SHT, PRT and USE
             // reports.
-            registryForm.RegistryData.Rd.SSTActive = false;
+            registryContainer.RegistryData.Rd.SSTActive = false;
 
-            if (registryForm.RegistryData.Rd.USEText == null)
+            if (registryContainer.RegistryData.Rd.USEText == null)
             {
-                registryForm.RegistryData.Rd.USEActive = false;
+                registryContainer.RegistryData.Rd.USEActive = false;
             }
                         
-            if (registryForm.RegistryData.Rd.USEActive)
+            if (registryContainer.RegistryData.Rd.USEActive)
             {                
-                f = registryForm.RegistryData.Rd.USEText.Trim();                
+                f = registryContainer.RegistryData.Rd.USEText.Trim();                
                 
                 if (f.Length > 0)
                 {
@@ -828,63 +828,63 @@ namespace ActiveReports_Viewer.Views
 
                     if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryForm.RegistryData.Rd.USEText = z;
+                        registryContainer.RegistryData.Rd.USEText = z;
                     }
                     else
                     {
                         f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
-                        registryForm.RegistryData.Rd.USEActive = false;
+                        registryContainer.RegistryData.Rd.USEActive = false;
                         ShowFileNotFoundMessage(f);
                     }
                 }
             }
 
-            if (!registryForm.RegistryData.Rd.SHTActive && !registryForm.RegistryData.Rd.PRTActive && !registryForm.RegistryData.Rd.USEActive)
+            if (!registryContainer.RegistryData.Rd.SHTActive && !registryContainer.RegistryData.Rd.PRTActive && !registryContainer.RegistryData.Rd.USEActive)
             {
                 return false;
             }
 
-            registryForm.WriteData(isAtp);
+            registryContainer.WriteData(isAtp);
 
             var arLoad = new ArrayList();
             var arRpx = new ArrayList();
             var arTxt = new ArrayList();
 
             //disable the xml file if it is not set
-            if (registryForm.RegistryData.Rd.XMLText == null)
+            if (registryContainer.RegistryData.Rd.XMLText == null)
             {
-                registryForm.RegistryData.Rd.XMLActive = false;
+                registryContainer.RegistryData.Rd.XMLActive = false;
             }
 
-            if (registryForm.RegistryData.Rd.XMLActive)
+            if (registryContainer.RegistryData.Rd.XMLActive)
             {
                 // An XML file chosen in the dialog replaces the whole saved list, so each active
                 // report runs once against that file.
-                tempForm.RegistryData.Rr.X.Clear();
-                f = registryForm.RegistryData.Rd.XMLText;
-                tempForm.RegistryData.Rr.X.Add(f);
+                tempContainer.RegistryData.Rr.X.Clear();
+                f = registryContainer.RegistryData.Rd.XMLText;
+                tempContainer.RegistryData.Rr.X.Add(f);
             }
 
-            for (int i = 0; i < tempForm.RegistryData.Rr.X.Count; i++)
+            for (int i = 0; i < tempContainer.RegistryData.Rr.X.Count; i++)
             {
                 for (int j = 1; j <= 3; j++)
                 {
-                    if (j == 1 && !registryForm.RegistryData.Rd.SHTActive)
+                    if (j == 1 && !registryContainer.RegistryData.Rd.SHTActive)
                     {
                         continue;
                     }
 
-                    if (j == 2 && !registryForm.RegistryData.Rd.PRTActive)
+                    if (j == 2 && !registryContainer.RegistryData.Rd.PRTActive)
                     {
                         continue;
                     }
 
-                    if (j == 3 && !registryForm.RegistryData.Rd.USEActive)
+                    if (j == 3 && !registryContainer.RegistryData.Rd.USEActive)
                     {
                         continue;
                     }
 
-                    var xFile = tempForm.RegistryData.Rr.X[i].ToString().Trim();
+                    var xFile = tempContainer.RegistryData.Rr.X[i].ToString().Trim();
                     xFile = Utilities.AddPrefixSuffix(xFile.ToLower(), registryUtilities.GetXmlDirectory(), ".xml");
                     
                     if (!File.Exists(xFile))
@@ -895,23 +895,23 @@ namespace ActiveReports_Viewer.Views
 
                     string rFile;
                     
-                    if (j == 1 && registryForm.RegistryData.Rd.SHTText.Length > 1)
+                    if (j == 1 && registryContainer.RegistryData.Rd.SHTText.Length > 1)
                     {
-                        rFile = registryForm.RegistryData.Rd.SHTText;
+                        rFile = registryContainer.RegistryData.Rd.SHTText;
                         // Margin indexes 1, 2 and 4 are added in the same order as arLoad, arRpx
                         // and arTxt, so one index i matches all four lists.
                         argMarginIndexList.Add(1);
                         arLoad.Add(xFile);
                     }
-                    else if (j == 2 && registryForm.RegistryData.Rd.PRTText.Length > 1)
+                    else if (j == 2 && registryContainer.RegistryData.Rd.PRTText.Length > 1)
                     {
-                        rFile = registryForm.RegistryData.Rd.PRTText;
+                        rFile = registryContainer.RegistryData.Rd.PRTText;
                         argMarginIndexList.Add(2);
                         arLoad.Add(xFile);
                     }
-                    else if (j == 3 && registryForm.RegistryData.Rd.USEText.Length > 1)
+                    else if (j == 3 && registryContainer.RegistryData.Rd.USEText.Length > 1)
                     {
-                        rFile = registryForm.RegistryData.Rd.USEText;
+                        rFile = registryContainer.RegistryData.Rd.USEText;
                         argMarginIndexList.Add(4);
                         arLoad.Add(xFile);
                     }
@@ -936,7 +936,7 @@ namespace ActiveReports_Viewer.Views
                     z = Path.GetFileNameWithoutExtension(f).Trim();
                     // T is read at the same index as X, so the saved lists must be at least as
                     // long as X.
-                    var tFile = tempForm.RegistryData.Rr.T[i].ToString().Trim();
+                    var tFile = tempContainer.RegistryData.Rr.T[i].ToString().Trim();
                     
                     if (tFile.Length > 1)
                     {
@@ -987,16 +987,16 @@ namespace ActiveReports_Viewer.Views
             argList.Clear();
             argMarginIndexList.Clear();
             
-            registryForm.ReadData(isAtp);
+            registryContainer.ReadData(isAtp);
             
             // X and T are indexed by R's count, so they must hold at least as many entries as R.
-            if (registryForm.RegistryData.Rr.R.Count <= 0 || registryForm.RegistryData.Rr.X.Count <= 0)
+            if (registryContainer.RegistryData.Rr.R.Count <= 0 || registryContainer.RegistryData.Rr.X.Count <= 0)
             {
                 return false;
             }
             
-            registryForm.MakeXmlModal();
-            registryForm.FillTxt();
+            registryContainer.MakeXmlModal();
+            registryContainer.FillTxt();
 
             var arLoad = new ArrayList();
             var arRpx = new ArrayList();
@@ -1005,9 +1005,9 @@ namespace ActiveReports_Viewer.Views
             string lcase;
             string tFile;
 
-            for (int i = 0; i < registryForm.RegistryData.Rr.R.Count; i++)
+            for (int i = 0; i < registryContainer.RegistryData.Rr.R.Count; i++)
             {
-                var xFile = registryForm.RegistryData.Rr.X[i].ToString().Trim();
+                var xFile = registryContainer.RegistryData.Rr.X[i].ToString().Trim();
                 xFile = Utilities.AddPrefixSuffix(xFile.ToLower(), registryUtilities.GetXmlDirectory(), ".xml");
                 
                 if (!File.Exists(xFile))
@@ -1018,7 +1018,7 @@ namespace ActiveReports_Viewer.Views
 
                 argMarginIndexList.Add(-1);
                 arLoad.Add(xFile);
-                rpxFile = registryForm.RegistryData.Rr.R[i].ToString().Trim();
+                rpxFile = registryContainer.RegistryData.Rr.R[i].ToString().Trim();
                 lcase = rpxFile.ToLower();
                 rpxFile = Utilities.AddPrefixSuffix(lcase, registryUtilities.GetReportsDirectory(), ".rpx");
                 
@@ -1045,7 +1045,7 @@ namespace ActiveReports_Viewer.Views
                 // name.
                 arTxt[i] = string.Empty;
 
-                tFile = registryForm.RegistryData.Rr.T[i].ToString().Trim();
+                tFile = registryContainer.RegistryData.Rr.T[i].ToString().Trim();
                 
                 if (tFile.Length > 1)
                 {
@@ -1156,20 +1156,20 @@ namespace ActiveReports_Viewer.Views
             else
             {
                 // prompt the user for an xml file
-                registryForm.InitData(isAtp);
-                registryForm.ReadData(isAtp);
-                registryForm.ClearRr();
-                loop[1] = registryForm.RegistryData.Rd.XMLActive;
-                loop[2] = registryForm.RegistryData.Rd.SHTActive;
-                loop[3] = registryForm.RegistryData.Rd.PRTActive;
-                loop[4] = registryForm.RegistryData.Rd.SSTActive;
-                loop[5] = registryForm.RegistryData.Rd.USEActive;
+                registryContainer.InitData(isAtp);
+                registryContainer.ReadData(isAtp);
+                registryContainer.ClearRr();
+                loop[1] = registryContainer.RegistryData.Rd.XMLActive;
+                loop[2] = registryContainer.RegistryData.Rd.SHTActive;
+                loop[3] = registryContainer.RegistryData.Rd.PRTActive;
+                loop[4] = registryContainer.RegistryData.Rd.SSTActive;
+                loop[5] = registryContainer.RegistryData.Rd.USEActive;
 
-                sParams[1] = registryForm.RegistryData.Rd.XMLText;
-                sParams[2] = registryForm.RegistryData.Rd.SHTText;
-                sParams[3] = registryForm.RegistryData.Rd.PRTText;
-                sParams[4] = registryForm.RegistryData.Rd.SSTText;
-                sParams[5] = registryForm.RegistryData.Rd.USEText;
+                sParams[1] = registryContainer.RegistryData.Rd.XMLText;
+                sParams[2] = registryContainer.RegistryData.Rd.SHTText;
+                sParams[3] = registryContainer.RegistryData.Rd.PRTText;
+                sParams[4] = registryContainer.RegistryData.Rd.SSTText;
+                sParams[5] = registryContainer.RegistryData.Rd.USEText;
             }
 
             foreach (var argObject in argList)
@@ -1198,17 +1198,17 @@ namespace ActiveReports_Viewer.Views
 
             if (bPrompt)
             {
-                registryForm.RegistryData.Rd.XMLActive = loop[1];
-                registryForm.RegistryData.Rd.SHTActive = loop[2];
-                registryForm.RegistryData.Rd.PRTActive = loop[3];
-                registryForm.RegistryData.Rd.SSTActive = loop[4];
-                registryForm.RegistryData.Rd.USEActive = loop[5];
-                registryForm.RegistryData.Rd.XMLText = sParams[1];
-                registryForm.RegistryData.Rd.SHTText = sParams[2];
-                registryForm.RegistryData.Rd.PRTText = sParams[3];
-                registryForm.RegistryData.Rd.SSTText = sParams[4];
-                registryForm.RegistryData.Rd.USEText = sParams[5];
-                registryForm.WriteData(isAtp);
+                registryContainer.RegistryData.Rd.XMLActive = loop[1];
+                registryContainer.RegistryData.Rd.SHTActive = loop[2];
+                registryContainer.RegistryData.Rd.PRTActive = loop[3];
+                registryContainer.RegistryData.Rd.SSTActive = loop[4];
+                registryContainer.RegistryData.Rd.USEActive = loop[5];
+                registryContainer.RegistryData.Rd.XMLText = sParams[1];
+                registryContainer.RegistryData.Rd.SHTText = sParams[2];
+                registryContainer.RegistryData.Rd.PRTText = sParams[3];
+                registryContainer.RegistryData.Rd.SSTText = sParams[4];
+                registryContainer.RegistryData.Rd.USEText = sParams[5];
+                registryContainer.WriteData(isAtp);
             }
             
             return ShowRunDialog(disp, true);
@@ -1243,9 +1243,9 @@ namespace ActiveReports_Viewer.Views
         /// </summary>
         private bool ShowRunDialog(bool disp, bool nestingOnly)
         {
-            registryForm.ReadData(isAtp);
-            registryForm.ClearRr();
-            var runDialog = new RunDialog(registryUtilities, registryForm.RegistryData, isAtp, registryRun, nestingOnly);
+            registryContainer.ReadData(isAtp);
+            registryContainer.ClearRr();
+            var runDialog = new RunDialog(registryUtilities, registryContainer.RegistryData, isAtp, registryRun, nestingOnly);
 
             // With disp false the dialog is never shown, and its data is used as if OK had been
             // pressed.
@@ -1254,8 +1254,8 @@ namespace ActiveReports_Viewer.Views
                 return false; //error: there's no reason to display the main form
             }
 
-            registryForm.RegistryData = runDialog.RegistryData;
-            registryForm.WriteData(isAtp);
+            registryContainer.RegistryData = runDialog.RegistryData;
+            registryContainer.WriteData(isAtp);
             
             argMarginIndexList.Clear();
             argList.Clear();
@@ -1641,11 +1641,11 @@ namespace ActiveReports_Viewer.Views
             // set the report's margins to the RegistryData.xxxMargins (xxx = SHT, PRT, etc.)
             if (marginIndex == 1)
             {
-                rpt.PageSettings.Margins.Top = registryForm.RegistryData.SHTMargins.Top;
-                rpt.PageSettings.Margins.Bottom = registryForm.RegistryData.SHTMargins.Bottom;
-                rpt.PageSettings.Margins.Left = registryForm.RegistryData.SHTMargins.Left;
-                rpt.PageSettings.Margins.Right = registryForm.RegistryData.SHTMargins.Right;
-                rpt.PageSettings.Gutter = registryForm.RegistryData.SHTMargins.Gutter;
+                rpt.PageSettings.Margins.Top = registryContainer.RegistryData.SHTMargins.Top;
+                rpt.PageSettings.Margins.Bottom = registryContainer.RegistryData.SHTMargins.Bottom;
+                rpt.PageSettings.Margins.Left = registryContainer.RegistryData.SHTMargins.Left;
+                rpt.PageSettings.Margins.Right = registryContainer.RegistryData.SHTMargins.Right;
+                rpt.PageSettings.Gutter = registryContainer.RegistryData.SHTMargins.Gutter;
 
                 if (rpt.PageSettings.Orientation == PageOrientation.Portrait)
                 {
@@ -1658,11 +1658,11 @@ namespace ActiveReports_Viewer.Views
 
             if (marginIndex == 2)
             {
-                rpt.PageSettings.Margins.Top = registryForm.RegistryData.PRTMargins.Top;
-                rpt.PageSettings.Margins.Bottom = registryForm.RegistryData.PRTMargins.Bottom;
-                rpt.PageSettings.Margins.Left = registryForm.RegistryData.PRTMargins.Left;
-                rpt.PageSettings.Margins.Right = registryForm.RegistryData.PRTMargins.Right;
-                rpt.PageSettings.Gutter = registryForm.RegistryData.PRTMargins.Gutter;
+                rpt.PageSettings.Margins.Top = registryContainer.RegistryData.PRTMargins.Top;
+                rpt.PageSettings.Margins.Bottom = registryContainer.RegistryData.PRTMargins.Bottom;
+                rpt.PageSettings.Margins.Left = registryContainer.RegistryData.PRTMargins.Left;
+                rpt.PageSettings.Margins.Right = registryContainer.RegistryData.PRTMargins.Right;
+                rpt.PageSettings.Gutter = registryContainer.RegistryData.PRTMargins.Gutter;
 
                 if (rpt.PageSettings.Orientation == PageOrientation.Portrait)
                 {
@@ -1672,11 +1672,11 @@ namespace ActiveReports_Viewer.Views
 
             if (marginIndex == 3)
             {
-                rpt.PageSettings.Margins.Top = registryForm.RegistryData.SSTMargins.Top;
-                rpt.PageSettings.Margins.Bottom = registryForm.RegistryData.SSTMargins.Bottom;
-                rpt.PageSettings.Margins.Left = registryForm.RegistryData.SSTMargins.Left;
-                rpt.PageSettings.Margins.Right = registryForm.RegistryData.SSTMargins.Right;
-                rpt.PageSettings.Gutter = registryForm.RegistryData.SSTMargins.Gutter;
+                rpt.PageSettings.Margins.Top = registryContainer.RegistryData.SSTMargins.Top;
+                rpt.PageSettings.Margins.Bottom = registryContainer.RegistryData.SSTMargins.Bottom;
+                rpt.PageSettings.Margins.Left = registryContainer.RegistryData.SSTMargins.Left;
+                rpt.PageSettings.Margins.Right = registryContainer.RegistryData.SSTMargins.Right;
+                rpt.PageSettings.Gutter = registryContainer.RegistryData.SSTMargins.Gutter;
 
                 if (rpt.PageSettings.Orientation == PageOrientation.Portrait)
                 {
@@ -1686,11 +1686,11 @@ namespace ActiveReports_Viewer.Views
 
             if (marginIndex == 4)
             {
-                rpt.PageSettings.Margins.Top = registryForm.RegistryData.USEMargins.Top;
-                rpt.PageSettings.Margins.Bottom = registryForm.RegistryData.USEMargins.Bottom;
-                rpt.PageSettings.Margins.Left = registryForm.RegistryData.USEMargins.Left;
-                rpt.PageSettings.Margins.Right = registryForm.RegistryData.USEMargins.Right;
-                rpt.PageSettings.Gutter = registryForm.RegistryData.USEMargins.Gutter;
+                rpt.PageSettings.Margins.Top = registryContainer.RegistryData.USEMargins.Top;
+                rpt.PageSettings.Margins.Bottom = registryContainer.RegistryData.USEMargins.Bottom;
+                rpt.PageSettings.Margins.Left = registryContainer.RegistryData.USEMargins.Left;
+                rpt.PageSettings.Margins.Right = registryContainer.RegistryData.USEMargins.Right;
+                rpt.PageSettings.Gutter = registryContainer.RegistryData.USEMargins.Gutter;
 
                 if (rpt.PageSettings.Orientation == PageOrientation.Portrait)
                 {

@@ -56,8 +56,8 @@ namespace ActiveReports_Viewer.Tests.Support
         public static MainForm NewMainForm()
         {
             var registryUtilities = new RegistryUtilities();
-            var registryForm = new RegistryContainer(registryUtilities, new RegistryData());
-            return new MainForm(new ExceptionDispatchService(new MessageBoxService()), registryForm, registryUtilities);
+            var registryContainer = new RegistryContainer(registryUtilities, new RegistryData());
+            return new MainForm(new ExceptionDispatchService(new MessageBoxService()), registryContainer, registryUtilities);
         }
 
         /// <summary>
