@@ -115,7 +115,7 @@ namespace ActiveReports_Viewer.Views
 
             var mdiform = new MainForm(exceptionDispatchService, registryContainer, registryUtilities);
 
-            string StringValue;
+            string joinedName;
 
             //process the command line options
             foreach (var argument in arguments)
@@ -157,18 +157,18 @@ namespace ActiveReports_Viewer.Views
             }
 
             //now check the list of options
-            StringValue = string.Empty;
+            joinedName = string.Empty;
 
             foreach (string param1 in stringList)
             {
                 var sParam = param1.ToLower();
 
-                if (StringValue.Length > 0)
+                if (joinedName.Length > 0)
                 {
-                    StringValue += " ";
+                    joinedName += " ";
                 }
 
-                StringValue += sParam;
+                joinedName += sParam;
 
                 string extension = Path.GetExtension(sParam).ToLower();
 
@@ -193,17 +193,17 @@ namespace ActiveReports_Viewer.Views
                 
                 if (extension == ".exe" || extension == ".dll")
                 {
-                    StringValue = string.Empty;
+                    joinedName = string.Empty;
                 }
                 
-                if (StringValue.Length <= 0)
+                if (joinedName.Length <= 0)
                 {
                     continue;
                 }
                 
                 mdiform.argMarginIndexList.Add(-1);
-                mdiform.argList.Add(StringValue);
-                StringValue = string.Empty;
+                mdiform.argList.Add(joinedName);
+                joinedName = string.Empty;
             }
 
             stringList.Clear();
@@ -1088,8 +1088,8 @@ namespace ActiveReports_Viewer.Views
             string arg;
             // Slot 0 is unused; slots 1 to 5 are XML, SHT, PRT, SST and USE, the same order as the
             // Rd fields below.
-            var loop = new bool[7] {false, false, false, false, false, false, false};
-            var sParams = new string[7] {string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty};
+            var active = new bool[7] {false, false, false, false, false, false, false};
+            var texts = new string[7] {string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty};
 
             var bNesting = false;
             var bPrompt = false;
@@ -1118,22 +1118,22 @@ namespace ActiveReports_Viewer.Views
                     if (reportType == 1 || reportType == 11)
                     {
                         bNesting = true;
-                        sParams[2] = s;
-                        loop[2] = true;
+                        texts[2] = s;
+                        active[2] = true;
                     }
                     
                     if (reportType == 2 || reportType == 22)
                     {
                         bNesting = true;
-                        sParams[3] = s;
-                        loop[3] = true;
+                        texts[3] = s;
+                        active[3] = true;
                     }
                     
                     if (reportType == -3 || reportType == 33)
                     {
                         bNesting = true;
-                        sParams[4] = s;
-                        loop[4] = true;
+                        texts[4] = s;
+                        active[4] = true;
                     }
                     
                     // Every negative type, -3 included, also fills the USE slot, so one report can
@@ -1141,8 +1141,8 @@ namespace ActiveReports_Viewer.Views
                     if (reportType < 0)
                     {
                         bNesting = true;
-                        loop[5] = true;
-                        sParams[5] = s;
+                        active[5] = true;
+                        texts[5] = s;
                     }
                 }
             }
@@ -1159,17 +1159,17 @@ namespace ActiveReports_Viewer.Views
                 registryContainer.InitData(isAtp);
                 registryContainer.ReadData(isAtp);
                 registryContainer.ClearRr();
-                loop[1] = registryContainer.RegistryData.Rd.XMLActive;
-                loop[2] = registryContainer.RegistryData.Rd.SHTActive;
-                loop[3] = registryContainer.RegistryData.Rd.PRTActive;
-                loop[4] = registryContainer.RegistryData.Rd.SSTActive;
-                loop[5] = registryContainer.RegistryData.Rd.USEActive;
+                active[1] = registryContainer.RegistryData.Rd.XMLActive;
+                active[2] = registryContainer.RegistryData.Rd.SHTActive;
+                active[3] = registryContainer.RegistryData.Rd.PRTActive;
+                active[4] = registryContainer.RegistryData.Rd.SSTActive;
+                active[5] = registryContainer.RegistryData.Rd.USEActive;
 
-                sParams[1] = registryContainer.RegistryData.Rd.XMLText;
-                sParams[2] = registryContainer.RegistryData.Rd.SHTText;
-                sParams[3] = registryContainer.RegistryData.Rd.PRTText;
-                sParams[4] = registryContainer.RegistryData.Rd.SSTText;
-                sParams[5] = registryContainer.RegistryData.Rd.USEText;
+                texts[1] = registryContainer.RegistryData.Rd.XMLText;
+                texts[2] = registryContainer.RegistryData.Rd.SHTText;
+                texts[3] = registryContainer.RegistryData.Rd.PRTText;
+                texts[4] = registryContainer.RegistryData.Rd.SSTText;
+                texts[5] = registryContainer.RegistryData.Rd.USEText;
             }
 
             foreach (var argObject in argList)
@@ -1191,23 +1191,23 @@ namespace ActiveReports_Viewer.Views
                 else
                 {
                     bPrompt = true;
-                    loop[1] = true;
-                    sParams[1] = arg;
+                    active[1] = true;
+                    texts[1] = arg;
                 }
             }
 
             if (bPrompt)
             {
-                registryContainer.RegistryData.Rd.XMLActive = loop[1];
-                registryContainer.RegistryData.Rd.SHTActive = loop[2];
-                registryContainer.RegistryData.Rd.PRTActive = loop[3];
-                registryContainer.RegistryData.Rd.SSTActive = loop[4];
-                registryContainer.RegistryData.Rd.USEActive = loop[5];
-                registryContainer.RegistryData.Rd.XMLText = sParams[1];
-                registryContainer.RegistryData.Rd.SHTText = sParams[2];
-                registryContainer.RegistryData.Rd.PRTText = sParams[3];
-                registryContainer.RegistryData.Rd.SSTText = sParams[4];
-                registryContainer.RegistryData.Rd.USEText = sParams[5];
+                registryContainer.RegistryData.Rd.XMLActive = active[1];
+                registryContainer.RegistryData.Rd.SHTActive = active[2];
+                registryContainer.RegistryData.Rd.PRTActive = active[3];
+                registryContainer.RegistryData.Rd.SSTActive = active[4];
+                registryContainer.RegistryData.Rd.USEActive = active[5];
+                registryContainer.RegistryData.Rd.XMLText = texts[1];
+                registryContainer.RegistryData.Rd.SHTText = texts[2];
+                registryContainer.RegistryData.Rd.PRTText = texts[3];
+                registryContainer.RegistryData.Rd.SSTText = texts[4];
+                registryContainer.RegistryData.Rd.USEText = texts[5];
                 registryContainer.WriteData(isAtp);
             }
             
