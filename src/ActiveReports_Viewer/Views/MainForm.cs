@@ -659,8 +659,6 @@ namespace ActiveReports_Viewer.Views
             foreach (object reportObject in reportsList)
             {
                 var current = new ToolStripMenuItem();
-                string sSequentValue;
-
                 var reportText = reportObject.ToString();
                 int j = reportText.IndexOf("@@@");
 
@@ -668,9 +666,8 @@ namespace ActiveReports_Viewer.Views
                 current.Click += OnReports;
                 mnuReports.DropDownItems.Add(current);
 
-                sSequentValue = reportText.Substring(j, reportText.Length - j);
                 // Skips the three characters of "@@@" to read the index back.
-                j = int.Parse(sSequentValue.Remove(0, 3));
+                j = int.Parse(reportText.Substring(j, reportText.Length - j).Remove(0, 3));
 
                 string rpxName = Path.GetFileNameWithoutExtension(files[j]);
                 rpxList.Add(rpxName);
@@ -761,25 +758,25 @@ namespace ActiveReports_Viewer.Views
             if (registryContainer.RegistryData.Rd.SHTText == null)
                 registryContainer.RegistryData.Rd.SHTActive = false;
 
-            string f;
+            string fileName;
             
             if (registryContainer.RegistryData.Rd.SHTActive)
             {                
-                f = registryContainer.RegistryData.Rd.SHTText.Trim();
-                if (f.Length > 0)
+                fileName = registryContainer.RegistryData.Rd.SHTText.Trim();
+                if (fileName.Length > 0)
                 {
-                    var z = f;
-                    f = Utilities.AddPrefixSuffix(f.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
+                    var savedName = fileName;
+                    fileName = Utilities.AddPrefixSuffix(fileName.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
                     
-                    if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
+                    if (registryUtilities.ReportFileExists(fileName, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryContainer.RegistryData.Rd.SHTText = z;
+                        registryContainer.RegistryData.Rd.SHTText = savedName;
                     }
                     else
                     {
-                        f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
+                        fileName = Utilities.AddPrefixSuffix(fileName, registryUtilities.GetReportsDirectory(), ".rpx");
                         registryContainer.RegistryData.Rd.SHTActive = false;
-                        ShowFileNotFoundMessage(f);
+                        ShowFileNotFoundMessage(fileName);
                     }
                 }
             }
@@ -789,21 +786,21 @@ namespace ActiveReports_Viewer.Views
 
             if (registryContainer.RegistryData.Rd.PRTActive)
             {                
-                f = registryContainer.RegistryData.Rd.PRTText.Trim();
-                if (f.Length > 0)
+                fileName = registryContainer.RegistryData.Rd.PRTText.Trim();
+                if (fileName.Length > 0)
                 {
-                    var z = f;
-                    f = Utilities.AddPrefixSuffix(f.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
+                    var savedName = fileName;
+                    fileName = Utilities.AddPrefixSuffix(fileName.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
                     
-                    if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
+                    if (registryUtilities.ReportFileExists(fileName, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryContainer.RegistryData.Rd.PRTText = z;
+                        registryContainer.RegistryData.Rd.PRTText = savedName;
                     }
                     else
                     {
-                        f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
+                        fileName = Utilities.AddPrefixSuffix(fileName, registryUtilities.GetReportsDirectory(), ".rpx");
                         registryContainer.RegistryData.Rd.PRTActive = false;
-                        ShowFileNotFoundMessage(f);
+                        ShowFileNotFoundMessage(fileName);
                     }
                 }
             }
@@ -819,22 +816,22 @@ namespace ActiveReports_Viewer.Views
                         
             if (registryContainer.RegistryData.Rd.USEActive)
             {                
-                f = registryContainer.RegistryData.Rd.USEText.Trim();                
+                fileName = registryContainer.RegistryData.Rd.USEText.Trim();                
                 
-                if (f.Length > 0)
+                if (fileName.Length > 0)
                 {
-                    var z = f;
-                    f = Utilities.AddPrefixSuffix(f.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
+                    var savedName = fileName;
+                    fileName = Utilities.AddPrefixSuffix(fileName.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
 
-                    if (registryUtilities.ReportFileExists(f, registryUtilities.GetReportsDirectory()).Length > 1)
+                    if (registryUtilities.ReportFileExists(fileName, registryUtilities.GetReportsDirectory()).Length > 1)
                     {
-                        registryContainer.RegistryData.Rd.USEText = z;
+                        registryContainer.RegistryData.Rd.USEText = savedName;
                     }
                     else
                     {
-                        f = Utilities.AddPrefixSuffix(f, registryUtilities.GetReportsDirectory(), ".rpx");
+                        fileName = Utilities.AddPrefixSuffix(fileName, registryUtilities.GetReportsDirectory(), ".rpx");
                         registryContainer.RegistryData.Rd.USEActive = false;
-                        ShowFileNotFoundMessage(f);
+                        ShowFileNotFoundMessage(fileName);
                     }
                 }
             }
@@ -861,8 +858,7 @@ namespace ActiveReports_Viewer.Views
                 // An XML file chosen in the dialog replaces the whole saved list, so each active
                 // report runs once against that file.
                 tempContainer.RegistryData.Rr.X.Clear();
-                f = registryContainer.RegistryData.Rd.XMLText;
-                tempContainer.RegistryData.Rr.X.Add(f);
+                tempContainer.RegistryData.Rr.X.Add(registryContainer.RegistryData.Rd.XMLText);
             }
 
             for (int i = 0; i < tempContainer.RegistryData.Rr.X.Count; i++)
@@ -920,9 +916,8 @@ namespace ActiveReports_Viewer.Views
                         return false;
                     }
 
-                    f = rFile.Trim();
-                    var z = rFile.ToLower();
-                    rFile = Utilities.AddPrefixSuffix(z, registryUtilities.GetReportsDirectory(), ".rpx");
+                    fileName = rFile.Trim();
+                    rFile = Utilities.AddPrefixSuffix(rFile.ToLower(), registryUtilities.GetReportsDirectory(), ".rpx");
 
                     string reportLocation = registryUtilities.ReportFileExists(rFile, registryUtilities.GetReportsDirectory());
                     if (reportLocation.Length < 1)
@@ -933,19 +928,18 @@ namespace ActiveReports_Viewer.Views
                     }
 
                     arRpx.Add(reportLocation);
-                    z = Path.GetFileNameWithoutExtension(f).Trim();
+                    var caption = Path.GetFileNameWithoutExtension(fileName).Trim();
                     // T is read at the same index as X, so the saved lists must be at least as
                     // long as X.
                     var tFile = tempContainer.RegistryData.Rr.T[i].ToString().Trim();
                     
                     if (tFile.Length > 1)
                     {
-                        var tempStr = z + " (" + tFile + ")";
-                        arTxt.Add(tempStr);
+                        arTxt.Add(caption + " (" + tFile + ")");
                     }
                     else
                     {
-                        arTxt.Add(z);
+                        arTxt.Add(caption);
                     }
                 }
             }
@@ -960,13 +954,9 @@ namespace ActiveReports_Viewer.Views
             for (int i = 0; i < arRpx.Count; i++)
             {
                 var marginIndex = (int)argMarginIndexList[i];
-                var tempObj = arTxt[i];
-                txtString = tempObj.ToString();
-                var xString = arLoad[i].ToString();
-                xmlString = xString;
-                var rpx = arRpx[i].ToString();
-                var current = rpx.ToLower();
-                LoadReport(current, marginIndex);
+                txtString = arTxt[i].ToString();
+                xmlString = arLoad[i].ToString();
+                LoadReport(arRpx[i].ToString().ToLower(), marginIndex);
             }
 
             CleanupOnExit();
@@ -1053,19 +1043,13 @@ namespace ActiveReports_Viewer.Views
                 }
             }
 
-            int j;
-
             for (int i = 0; i < arRpx.Count; i++)
             {
-                j = (int)argMarginIndexList[i];
-                tFile = arTxt[i].ToString();
-                txtString = tFile;
-                var xString = arLoad[i].ToString();
-                xmlString = xString;
-                rpxFile = arRpx[i].ToString();
-                lcase = rpxFile.ToLower();
+                var marginIndex = (int)argMarginIndexList[i];
+                txtString = arTxt[i].ToString();
+                xmlString = arLoad[i].ToString();
                 
-                LoadReport(lcase, j);
+                LoadReport(arRpx[i].ToString().ToLower(), marginIndex);
             }
 
             CleanupOnExit();
@@ -1710,11 +1694,9 @@ namespace ActiveReports_Viewer.Views
             }
 
             // check the file name in the datasource to see if it is right
-            var data = new XMLDataSource();
-
             // Only an XMLDataSource has its file located and rewritten; any other data source type
             // passes through unchanged.
-            if (rpt.DataSource.GetType() == data.GetType())
+            if (rpt.DataSource.GetType() == typeof(XMLDataSource))
             {
                 var dataSource = (XMLDataSource)rpt.DataSource;
 
@@ -1856,12 +1838,10 @@ namespace ActiveReports_Viewer.Views
                     // it only gets a warning and still loads.
                     if (subName.Length > 0 && subName[0] != '-')
                     {
-                        var message = Path.GetFileNameWithoutExtension(subReport.ReportName);
-                        MessageBox.Show(string.Format(SharedResources.BadSubReportFileName, message), SharedResources.warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(string.Format(SharedResources.BadSubReportFileName, subName), SharedResources.warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
 
-                    var current = subReport.ReportName;
-                    current = Utilities.AddPrefixSuffix(current, string.Empty, ".rpx");
+                    var current = Utilities.AddPrefixSuffix(subReport.ReportName, string.Empty, ".rpx");
                     var rpxPath = registryUtilities.ReportFileExists(current, prefix);
 
                     if (rpxPath.Length < 1)
