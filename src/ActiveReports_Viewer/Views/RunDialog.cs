@@ -669,17 +669,15 @@ namespace ActiveReports_Viewer.Views
                 this.buttonXml.Enabled = false;
                 if (RegistryData.Rr.X.Count > 0)
                 {
-                    string str = RegistryData.Rr.X[0].ToString();
-                    string strTrimmed = str.Trim();
-                    if (strTrimmed.Length > 0)
+                    string runFile = RegistryData.Rr.X[0].ToString().Trim();
+                    if (runFile.Length > 0)
                     {
-                        str = strTrimmed.ToLower();
-                        this.regRunFile = Utilities.AddPrefixSuffix(str, this.registryUtilities.GetXmlDirectory(), ".xml");
+                        this.regRunFile = Utilities.AddPrefixSuffix(runFile.ToLower(), this.registryUtilities.GetXmlDirectory(), ".xml");
                         // For a run file such as c:\data\job\part.xml, the directory is
                         // c:\data\job and the folder shown is c:\data, one level above it.
-                        str = Path.GetDirectoryName(this.regRunFile);
-                        int indx = str.LastIndexOf(Path.DirectorySeparatorChar);
-                        this.regRunFolder = str.Remove(indx);
+                        string runDirectory = Path.GetDirectoryName(this.regRunFile);
+                        int indx = runDirectory.LastIndexOf(Path.DirectorySeparatorChar);
+                        this.regRunFolder = runDirectory.Remove(indx);
                         this.textBoxXml.Text = this.regRunFolder;
                         // The XML box is re-enabled only when the first entry is non-blank;
                         // otherwise it stays disabled and regRunFile and regRunFolder keep their
@@ -947,8 +945,7 @@ namespace ActiveReports_Viewer.Views
             // when the box is unchecked, so the last choice is reselected next time.
             if (comboBoxSht.SelectedIndex >= 0 && comboBoxSht.SelectedIndex < listSht.Count)
             {
-                Object sht = listSht[comboBoxSht.SelectedIndex];
-                RegistryData.Rd.SHTText = sht.ToString();
+                RegistryData.Rd.SHTText = listSht[comboBoxSht.SelectedIndex].ToString();
             }
             else
             {
@@ -956,8 +953,7 @@ namespace ActiveReports_Viewer.Views
             }
             if (comboBoxPrt.SelectedIndex >= 0 && comboBoxPrt.SelectedIndex < listPrt.Count)
             {
-                Object prt = listPrt[comboBoxPrt.SelectedIndex];
-                RegistryData.Rd.PRTText = prt.ToString();
+                RegistryData.Rd.PRTText = listPrt[comboBoxPrt.SelectedIndex].ToString();
             }
             else
             {
@@ -965,8 +961,7 @@ namespace ActiveReports_Viewer.Views
             }
             if (comboBoxSst.SelectedIndex >= 0 && comboBoxSst.SelectedIndex < listSst.Count)
             {
-                Object sst = listSst[comboBoxSst.SelectedIndex];
-                RegistryData.Rd.SSTText = sst.ToString();
+                RegistryData.Rd.SSTText = listSst[comboBoxSst.SelectedIndex].ToString();
             }
             else
             {
@@ -974,8 +969,7 @@ namespace ActiveReports_Viewer.Views
             }
             if (comboBoxUse.SelectedIndex >= 0 && comboBoxUse.SelectedIndex < listUse.Count)
             {
-                Object use = listUse[comboBoxUse.SelectedIndex];
-                RegistryData.Rd.USEText = use.ToString();
+                RegistryData.Rd.USEText = listUse[comboBoxUse.SelectedIndex].ToString();
             }
             else
             {
