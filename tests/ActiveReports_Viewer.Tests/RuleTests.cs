@@ -111,7 +111,7 @@ namespace ActiveReports_Viewer.Tests
             container.ReadData(false);
 
             Assert.Equal(new object[] { "first", "second" }, container.RegistryData.Rr.R.ToArray());
-            container.MakeXmlModal();
+            container.PadXmlWithPrevious();
             Assert.Equal(30, container.RegistryData.Rr.X.Count);
             Assert.Equal(new object[] { "a.xml", "b.xml", "b.xml" }, container.RegistryData.Rr.X.GetRange(0, 3).ToArray());
             Assert.Equal("b.xml", container.RegistryData.Rr.X[29]);

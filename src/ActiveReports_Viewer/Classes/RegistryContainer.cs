@@ -390,7 +390,7 @@ namespace ActiveReports_Viewer.Classes
         /// Makes sure the XML list always holds at least 30 entries, with short or filler slots
         /// repeating the entry before them. The list is padded but never trimmed.
         /// </summary>
-        public void MakeXmlModal()
+        public void PadXmlWithPrevious()
         {
             FillXml();
             for (int i = 1; i < RegistryData.Rr.X.Count; i++)
@@ -450,9 +450,8 @@ namespace ActiveReports_Viewer.Classes
         /// </summary>
         public void FillTxt()
         {
-            string value = "X";
             while (RegistryData.Rr.T.Count < 30)
-                RegistryData.Rr.T.Add(value);
+                RegistryData.Rr.T.Add("X");
         }
 
         //WRITE OPERATION
@@ -506,38 +505,36 @@ namespace ActiveReports_Viewer.Classes
         {
             // Recent report lists come from the base report key, not from the NESTING or ATP
             // subkey. So both report kinds share the same recent lists, whatever isAtp holds.
-            var key = ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey;
             // CreateSubKey opens the key or creates it if it is missing, so even a read can leave
             // an empty key behind in the current user's hive.
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key);
-            string ss = null;
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(ActiveReports_Common.DorririaFolders.DorririaReportRegistryKey);
+            string text = null;
             try
             {
                 // A missing value gives null here rather than an exception. Any exception while
                 // reading is swallowed below and also yields null, so callers cannot tell a
                 // missing value from a failed read.
-                ss = rkey.GetValue(vkey, null)?.ToString();
+                text = rkey.GetValue(vkey, null)?.ToString();
             }
             catch (Exception)
             {
-                ss = null;
+                text = null;
             }
             finally
             {
                 rkey?.Close();
             }
-            return ss;
+            return text;
         }
 
         /// <summary>
         /// Pads the XML list up to 30 entries with "X". Those are the one-character slots
-        /// MakeXmlModal later overwrites.
+        /// PadXmlWithPrevious later overwrites.
         /// </summary>
         private void FillXml()
         {
-            string value = "X";
             while (RegistryData.Rr.X.Count < 30)
-                RegistryData.Rr.X.Add(value);
+                RegistryData.Rr.X.Add("X");
         }
 
         /// <summary>
@@ -626,16 +623,15 @@ namespace ActiveReports_Viewer.Classes
 
         private bool GetRunDialogB(string akey)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey); 
-            string ss = null;
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
+            string text = null;
             try
             {
-                ss = rkey.GetValue(akey, null)?.ToString();
+                text = rkey.GetValue(akey, null)?.ToString();
             }
             catch (Exception)
             {
-                ss = null;
+                text = null;
             }
             finally
             {
@@ -644,21 +640,20 @@ namespace ActiveReports_Viewer.Classes
             
             // Only the exact string "1" counts as true. A missing value, a read failure, "0",
             // "true" or any other text reads as false.
-            return (ss != null && ss.Equals("1"));
+            return (text != null && text.Equals("1"));
         }
 
         private float GetRunDialogF(string akey)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);
-            string ss = null;
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
+            string text = null;
             try
             {
-                ss = rkey.GetValue(akey, null)?.ToString();
+                text = rkey.GetValue(akey, null)?.ToString();
             }
             catch (Exception)
             {
-                ss = null;
+                text = null;
             }
             finally
             {
@@ -667,8 +662,8 @@ namespace ActiveReports_Viewer.Classes
             
             // float.Parse throws on text that is not a number. Margins are read and written in the
             // invariant culture, so they round-trip whatever the user's culture.
-            if (ss != null)
-                return float.Parse(ss, System.Globalization.CultureInfo.InvariantCulture);
+            if (text != null)
+                return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             
             // 1.0 is the fallback when the value is missing or unreadable. It matches the default
             // for the side margins, but not the 0.0 default InitData gives the gutter.
@@ -677,29 +672,27 @@ namespace ActiveReports_Viewer.Classes
 
         private string GetRunDialogS(string vkey)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);
-            string ss = null;
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
+            string text = null;
             try
             {
-                ss = rkey.GetValue(vkey, null)?.ToString();
+                text = rkey.GetValue(vkey, null)?.ToString();
             }
             catch (Exception)
             {
-                ss = null;
+                text = null;
             }
             finally
             {
                 rkey?.Close();
             }
 
-            return ss;
+            return text;
         }
 
         private bool SetRunDialogB(string akey, bool active)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);            
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
             // Booleans are stored as the strings "1" and "0", which is the form GetRunDialogB
             // expects.
             string value = active ? "1" : "0";
@@ -724,14 +717,13 @@ namespace ActiveReports_Viewer.Classes
 
         private bool SetRunDialogF(string akey, float value)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
             // A margin is stored as text in the invariant culture, for example 1.5f becomes "1.5".
-            string ss = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             bool ok = true;
             try
             {
-                rkey.SetValue(akey, ss);
+                rkey.SetValue(akey, text);
             }
             catch (Exception)
             {
@@ -747,13 +739,11 @@ namespace ActiveReports_Viewer.Classes
 
         private bool SetRunDialogS(string vkey, string value)
         {
-            string mKey = GetRunDialogKey();
-            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mKey);
-            string ss = value;
+            Microsoft.Win32.RegistryKey rkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetRunDialogKey());
             bool ok = true;
             try
             {
-                rkey.SetValue(vkey, ss);
+                rkey.SetValue(vkey, value);
             }
             catch (Exception)
             {

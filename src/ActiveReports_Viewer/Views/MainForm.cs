@@ -985,7 +985,7 @@ namespace ActiveReports_Viewer.Views
                 return false;
             }
             
-            registryContainer.MakeXmlModal();
+            registryContainer.PadXmlWithPrevious();
             registryContainer.FillTxt();
 
             var arLoad = new ArrayList();
