@@ -59,21 +59,21 @@ namespace ActiveReports_Viewer.Views
 
         private readonly RegistryUtilities registryUtilities;
 
-        public ViewForm(RegistryUtilities registryUtilities, SectionDocument inn_doc, Form parentForm, string name, string innFolder)
+        public ViewForm(RegistryUtilities registryUtilities, SectionDocument document, Form parentForm, string name, string defaultFolder)
         {
             this.registryUtilities = registryUtilities;
             // Runs before InitializeComponent, so any culture it sets is in place when
             // ApplyResources reads the localized form resources.
             DorririaSettings.SetupRuntimeCulture();
             InitializeComponent();
-            arvMain.Document = inn_doc;
+            arvMain.Document = document;
             // Making this an MDI child lets the menu merge apply: File only matches the parent's
             // File menu, and Save As is inserted into it at index 1.
             MdiParent = parentForm;
-            // The stored last path wins over innFolder, which is used only when GetLastPath
+            // The stored last path wins over defaultFolder, which is used only when GetLastPath
             // returns null; an empty string from the registry is kept as is.
-            folder = this.registryUtilities.GetLastPath() ?? innFolder;
-            doc = inn_doc;
+            folder = this.registryUtilities.GetLastPath() ?? defaultFolder;
+            doc = document;
             Text = name;
         }
 
@@ -295,44 +295,37 @@ namespace ActiveReports_Viewer.Views
 
         private void OnRdf(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.SectionDocument, StringConstants.Rdf, folder, Text, "rdf", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.SectionDocument, StringConstants.Rdf, folder, Text, "rdf", doc));
         }
 
         private void OnPdf(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Pdf, StringConstants.Pdf, folder, Text, "pdf", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Pdf, StringConstants.Pdf, folder, Text, "pdf", doc));
         }
 
         private void OnHtm(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Html, StringConstants.Html, folder, Text, "htm", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Html, StringConstants.Html, folder, Text, "htm", doc));
         }
 
         private void OnRtf(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Rtf, StringConstants.Rtf, folder, Text, "rtf", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Rtf, StringConstants.Rtf, folder, Text, "rtf", doc));
         }
 
         private void OnTxt(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Text, StringConstants.Txt, folder, Text, "txt", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Text, StringConstants.Txt, folder, Text, "txt", doc));
         }
 
         private void OnTif(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Image, StringConstants.Tiff, folder, Text, "tif", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Image, StringConstants.Tiff, folder, Text, "tif", doc));
         }
 
         private void OnXls(object sender, EventArgs e)
         {
-            Result result = SaveDocument(save, ExportType.Xls, StringConstants.Xls, folder, Text, "xls", doc);
-            NotifyUser(result);
+            NotifyUser(SaveDocument(save, ExportType.Xls, StringConstants.Xls, folder, Text, "xls", doc));
         }
 
         private Result SaveDocument(string title, ExportType exportType, string filter, string directory, string filename, string defaultExtension, SectionDocument document)
@@ -362,20 +355,16 @@ namespace ActiveReports_Viewer.Views
                         switch (exportType)
                         {
                             case ExportType.Pdf:
-                                PdfExport pdf = new PdfExport();
-                                pdf.Export(document, fileToSavePath);
+                                new PdfExport().Export(document, fileToSavePath);
                                 break;
                             case ExportType.Html:
-                                HtmlExport html = new HtmlExport();
-                                html.Export(document, fileToSavePath);
+                                new HtmlExport().Export(document, fileToSavePath);
                                 break;
                             case ExportType.Rtf:
-                                RtfExport rtf = new RtfExport();
-                                rtf.Export(document, fileToSavePath);
+                                new RtfExport().Export(document, fileToSavePath);
                                 break;
                             case ExportType.Xls:
-                                XlsExport xls = new XlsExport();
-                                xls.Export(document, fileToSavePath);
+                                new XlsExport().Export(document, fileToSavePath);
                                 break;
                             case ExportType.Text:
                                 TextExport text = new TextExport();
@@ -384,8 +373,7 @@ namespace ActiveReports_Viewer.Views
                                 text.Export(document, fileToSavePath);
                                 break;
                             case ExportType.Image:
-                                TiffExport tiff = new TiffExport();
-                                tiff.Export(document, fileToSavePath);
+                                new TiffExport().Export(document, fileToSavePath);
                                 break;
                             case ExportType.SectionDocument:
                                 // Saves the viewer's document, which is the same instance as doc,
