@@ -10,23 +10,23 @@ namespace ActiveReports_Common
     /// </summary>
     public static class ActiveReportsScripting
     {
-        public static void AddScriptReference(SectionReport ar)
+        public static void AddScriptReference(SectionReport report)
         {
             // Holds bare file names, so a DLL found in the shared folder shadows a framework DLL
             // of the same name.
-            var rm_added_references = new HashSet<string>();
+            var addedReferences = new HashSet<string>();
             var newPathReferences = new HashSet<string>();
 
             // Joined with a separator whether or not SharedFolder ends with one.
             var referencesPath = Path.Combine(DorririaSettings.SharedFolder, @"common\reports\Script References\");
             if (Directory.Exists(referencesPath))
             {
-                var x = Directory.GetFiles(referencesPath, @"*.dll");
-                foreach (var r in x)
+                var files = Directory.GetFiles(referencesPath, @"*.dll");
+                foreach (var r in files)
                 {
                     // The first file with a given name wins; later files with that name are
                     // skipped.
-                    if (!rm_added_references.Add(Path.GetFileName(r))) continue;
+                    if (!addedReferences.Add(Path.GetFileName(r))) continue;
                     newPathReferences.Add(r);
                 }
             }
@@ -36,8 +36,8 @@ namespace ActiveReports_Common
             referencesPath = @"C:\Windows\Microsoft.NET\Framework64\v4.0.30319\";
             if (Directory.Exists(referencesPath))
             {
-                var x = Directory.GetFiles(referencesPath, @"*.dll");
-                foreach (var r in x)
+                var files = Directory.GetFiles(referencesPath, @"*.dll");
+                foreach (var r in files)
                 {
                     // The comparison is ordinal and case-sensitive, so both spellings of
                     // System.Xml.dll are listed; any other casing on disk would not be excluded.
@@ -102,7 +102,7 @@ namespace ActiveReports_Common
                     {
                         // The shared folder was scanned first, so its copy wins over a framework
                         // DLL of the same name.
-                        if (rm_added_references.Add(Path.GetFileName(r)))
+                        if (addedReferences.Add(Path.GetFileName(r)))
                             newPathReferences.Add(r);
                     }
                 }
@@ -113,7 +113,7 @@ namespace ActiveReports_Common
             {
                 try
                 {
-                    ar.AddScriptReference(item);
+                    report.AddScriptReference(item);
                 }
                 catch (ReportException rex)
                 {

@@ -69,11 +69,11 @@ namespace ActiveReports_Common
                     return false;
 
                 // The content page, if any, is opened through default.htm as its fragment.
-                var c = !string.IsNullOrEmpty(content) ? "#Content/" + content : string.Empty;
+                var fragment = !string.IsNullOrEmpty(content) ? "#Content/" + content : string.Empty;
                 // The URI is built from the checked default.htm, and a malformed path throws
                 // UriFormatException, which is handled as an ArgumentException. A rooted Unix path
                 // gives up its leading '/' to the "file:///" prefix.
-                var executePath = new Uri("file:///" + viewerHelpPath.TrimStart('/') + c);
+                var executePath = new Uri("file:///" + viewerHelpPath.TrimStart('/') + fragment);
                 Process.Start(new ProcessStartInfo(DefaultBrowserPath, executePath.AbsoluteUri));
             }
             catch (ArgumentException)
