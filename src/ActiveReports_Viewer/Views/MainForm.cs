@@ -159,9 +159,9 @@ namespace ActiveReports_Viewer.Views
             //now check the list of options
             joinedName = string.Empty;
 
-            foreach (string param1 in stringList)
+            foreach (string option in stringList)
             {
-                var sParam = param1.ToLower();
+                var sParam = option.ToLower();
 
                 if (joinedName.Length > 0)
                 {
